@@ -2,8 +2,8 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using QtechSerialComms;
-using QtechSerialComms.INI;
+using VellazaSerialComms;
+using VellazaSerialComms.INI;
 using SMSRTUConfig.HelperModules;
 
 namespace SMSRTUConfig
@@ -248,7 +248,7 @@ namespace SMSRTUConfig
             }
         }
 
-        public void LoadFromDisk(QtechSerialComms.INI.IniFile loadFile)
+        public void LoadFromDisk(VellazaSerialComms.INI.IniFile loadFile)
         {
             for (int loop = 0; loop < 8; loop++)
             {

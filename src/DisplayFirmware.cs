@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using System.IO.Ports;
 using System.IO;
 using System.Drawing.Imaging;
-using QtechSerialComms;
+using VellazaSerialComms;
 using SMSRTUConfig.HelperModules;
 
 namespace SMSRTUConfig

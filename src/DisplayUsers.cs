@@ -8,7 +8,6 @@ using System.Windows.Forms;
 
 using VellazaSerialComms;
 using VellazaSerialComms.INI;
-using VellazaSerialComms.Devices;
 using Infobox;
 using SMSRTUConfig.HelperModules;
 using System.Text.RegularExpressions;

@@ -4,11 +4,9 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.IO.Ports;
 using System.Diagnostics;
-using QtechSerialComms;
+using VellazaSerialComms;
 
 
-using Qtech.UIElement.Desktop;
-using Qtech.UIElement;
 
 namespace SMSRTUConfig
 {

@@ -632,8 +632,9 @@ namespace SMSRTUConfig
 		private void panelBackground_SizeChanged(object sender, System.EventArgs e)
 		{
 			// Skipped while minimised. At that point the background panel's size is not
-			// meaningful, and the current panel would be laid out to it.
-			if (WindowState != FormWindowState.Minimized)
+			// meaningful, and the current panel would be laid out to it. Also skipped while
+			// InitializeComponent auto-scales the form, before the panels exist.
+			if (WindowState != FormWindowState.Minimized && mDisplaySystem != null)
 			{
 				UpdatePanelSize();
 			}
@@ -2208,7 +2209,7 @@ namespace SMSRTUConfig
 		/// </summary>
 		public string ReadRegistry(string sKey)
 		{
-			RegistryKey HKeyLocalMachine = RegistryKey.OpenRemoteBaseKey(RegistryHive.CurrentUser, "");
+			RegistryKey HKeyLocalMachine = Registry.CurrentUser;
 			RegistryKey CompanyKey = HKeyLocalMachine.CreateSubKey(@"Software\VellaZa\SMSRTU");
 			object TheValue = CompanyKey.GetValue(sKey);
 			if (TheValue != null) return TheValue.ToString();
@@ -2221,7 +2222,7 @@ namespace SMSRTUConfig
 		/// </summary>
 		public int ReadRegistryInt(string sKey)
 		{
-			RegistryKey HKeyLocalMachine = RegistryKey.OpenRemoteBaseKey(RegistryHive.CurrentUser, "");
+			RegistryKey HKeyLocalMachine = Registry.CurrentUser;
 			RegistryKey CompanyKey = HKeyLocalMachine.CreateSubKey(@"Software\VellaZa\SMSRTU");
 			object TheValue = CompanyKey.GetValue(sKey);
 			if (TheValue != null)
@@ -2238,7 +2239,7 @@ namespace SMSRTUConfig
 		/// </summary>
 		public void WriteRegistry(string sKey, string sValue)
 		{
-			RegistryKey HKeyLocalMachine = RegistryKey.OpenRemoteBaseKey(RegistryHive.CurrentUser, "");
+			RegistryKey HKeyLocalMachine = Registry.CurrentUser;
 			RegistryKey CompanyKey = HKeyLocalMachine.CreateSubKey(@"Software\VellaZa\SMSRTU");
 			CompanyKey.SetValue(sKey, sValue);
 		}

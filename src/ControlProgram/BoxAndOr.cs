@@ -5,7 +5,7 @@ using System.Drawing.Drawing2D;
 using Prodige.Drawing;
 using Prodige.Drawing.Styles;
 using Prodige.Drawing.TextStyles;
-using QtechSerialComms;
+using VellazaSerialComms;
 using System.Windows.Forms;
 using System.Reflection;
 

@@ -4,7 +4,7 @@ namespace SMSRTUConfig.HelperModules
   using System.ComponentModel;
   using System.Drawing;
   using System.Windows.Forms;
-  using QtechSerialComms;
+  using VellazaSerialComms;
 
   // class shows an icon and possible a time associated with an escalation state
   public class AlarmStatus: System.Windows.Forms.UserControl

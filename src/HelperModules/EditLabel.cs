@@ -7,6 +7,10 @@ using System.Windows.Forms;
 
 namespace SMSRTUConfig.HelperModules
 {
+	public delegate void EditLabelCancelledDelegate(object tag);
+	public delegate void EditLabelValidatingDelegate(string value, object tag, ref bool cancel);
+	public delegate void EditLabelValidatedDelegate(string value, object tag);
+
 	/// <summary>
 	/// Combination text display/input control
 	/// </summary>

@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Web.Script.Serialization;
+using System.Windows.Forms;
+using SMSRTUConfig;
+using VellazaSerialComms;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>The device stand-in on a pseudo-terminal of its own, for one test.</summary>
+	public sealed class Device : IDisposable
+	{
+		public readonly string Port;
+		public readonly string Inputs;
+		private readonly string mDump;
+		private readonly Process mSocat;
+
+		public Device() : this("/tmp/smsdev-" + Guid.NewGuid().ToString("N").Substring(0, 8))
+		{
+		}
+
+		public Device(string port)
+		{
+			Port = port;
+			Inputs = Port + ".inputs";
+			mDump = Port + ".json";
+			File.WriteAllText(Inputs, string.Empty);
+			string root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
+			ProcessStartInfo start = new ProcessStartInfo("socat", string.Format("pty,raw,echo=0,link={0} EXEC:\"python3 -u {1}/stubs/device/device.py\"", Port, root));
+			start.UseShellExecute = false;
+			start.EnvironmentVariables.Remove("LD_PRELOAD");
+			start.EnvironmentVariables["SMS_DEVICE_DUMP"] = mDump;
+			start.EnvironmentVariables["SMS_DEVICE_INPUTS"] = Inputs;
+			mSocat = Process.Start(start);
+			Ui.WaitFor(() => File.Exists(Port));
+		}
+
+		/// <summary>What the device holds, as it dumped it after its last request.</summary>
+		public Dictionary<string, object> State()
+		{
+			return new JavaScriptSerializer().Deserialize<Dictionary<string, object>>(File.ReadAllText(mDump));
+		}
+
+		public void Dispose()
+		{
+			try { mSocat.Kill(); } catch (Exception) { }
+			mSocat.WaitForExit(2000);
+		}
+	}
+
+	/// <summary>The main form as the program builds it, with its parts reached by field name.</summary>
+	public sealed class App : IDisposable
+	{
+		public readonly MainForm Form;
+
+		public App()
+		{
+			Form = new MainForm();
+			IntPtr handle = Form.Handle;
+		}
+
+		public T Get<T>(string field)
+		{
+			return (T)typeof(MainForm).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form);
+		}
+
+		public PacketHandler Link { get { return Get<PacketHandler>("mPacketHandler"); } }
+
+		/// <summary>Opens the link to the device as OpenPort does once the splash has found it.</summary>
+		public void Connect(Device device)
+		{
+			Assert.True(Link.OpenSerialPort(device.Port));
+			typeof(MainForm).GetField("mCommPort", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Form, device.Port);
+		}
+
+		/// <summary>Pumps until the link has no request waiting.</summary>
+		public void Settle()
+		{
+			Ui.WaitFor(() => Link.PacketQueueLength == 0);
+			Ui.Pump(100);
+		}
+
+		public void Dispose()
+		{
+			Link.CloseSerialPort();
+			Form.Dispose();
+		}
+	}
+
+	public static class Ui
+	{
+		public static bool WaitFor(Func<bool> condition, int timeoutMs = 5000)
+		{
+			DateTime until = DateTime.Now.AddMilliseconds(timeoutMs);
+			while (!condition())
+			{
+				if (DateTime.Now > until) return false;
+				Application.DoEvents();
+				Thread.Sleep(10);
+			}
+			return true;
+		}
+
+		public static void Pump(int ms)
+		{
+			WaitFor(() => false, ms);
+		}
+
+		public static object Call(object target, string method, params object[] args)
+		{
+			return target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(target, args);
+		}
+
+		public static T Field<T>(object target, string field)
+		{
+			return (T)target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(target);
+		}
+	}
+}
