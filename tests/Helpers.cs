@@ -48,7 +48,8 @@ namespace Tests
 
 		public void Dispose()
 		{
-			try { mSocat.Kill(); } catch (Exception) { }
+			// As a user stops it: socat then removes its link.
+			Process.Start("kill", mSocat.Id.ToString()).WaitForExit();
 			mSocat.WaitForExit(2000);
 		}
 	}
@@ -88,6 +89,9 @@ namespace Tests
 		public void Dispose()
 		{
 			Link.CloseSerialPort();
+			// MainForm's own timers are not in its components, so they outlive the form.
+			Get<System.Windows.Forms.Timer>("_tmrLoadData").Stop();
+			Get<System.Windows.Forms.Timer>("_tmrConnectionTest").Stop();
 			Form.Dispose();
 		}
 	}

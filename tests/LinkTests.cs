@@ -37,7 +37,8 @@ namespace Tests
 			ProcessStartInfo start = new ProcessStartInfo("socat", string.Format("pty,raw,echo=0,link={0} SYSTEM:\"cat > {1}\"", port, log));
 			start.UseShellExecute = false;
 			start.EnvironmentVariables.Remove("LD_PRELOAD");
-			using (Process silent = Process.Start(start))
+			Process silent = Process.Start(start);
+			try
 			{
 				Assert.True(Ui.WaitFor(() => File.Exists(port)));
 				PacketHandler link = new PacketHandler();
@@ -50,14 +51,17 @@ namespace Tests
 				byte[] sent = File.ReadAllBytes(log);
 				Assert.Equal(PacketHandler.MaxTries * 5, sent.Length);
 				link.CloseSerialPort();
-				silent.Kill();
+			}
+			finally
+			{
+				Process.Start("kill", silent.Id.ToString()).WaitForExit();
 			}
 		}
 
 		[Fact]
 		public void DecoderDropsAFrameWithABadChecksumAndKeepsTheNext()
 		{
-			byte[] bad = Packet.Encode(0x20, new byte[] { 1, 2, 3 });
+			byte[] bad = Packet.Encode(0x20, new byte[] { 1, 5, 3 });
 			bad[bad.Length - 1] ^= 0x55;
 			byte[] good = Packet.Encode(0x21, new byte[] { 0, 9 });
 			byte[] stream = new byte[] { 0x41 }.Concat(bad).Concat(good).ToArray();

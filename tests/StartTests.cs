@@ -15,7 +15,7 @@ namespace Tests
 			using (App app = new App())
 			{
 				app.Form.Show();
-				Assert.True(Ui.WaitFor(() => app.Get<HelperModules.frmPleaseWait>("_frmPleaseWait") == null, 20000));
+				Assert.True(Ui.WaitFor(() => app.Get<SMSRTUConfig.HelperModules.frmPleaseWait>("_frmPleaseWait") == null, 20000));
 				Assert.Equal("SMS Messenger Workbench - Connected", app.Form.Text);
 				Assert.Equal("/dev/ttyUSB7", app.Get<Splash>("mSplashScreen").GetPort());
 			}
