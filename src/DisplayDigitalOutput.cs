@@ -170,11 +170,13 @@ namespace SMSRTUConfig
         //This can be called when sending/receiving any IO update commands, so check to see if the command is for this point only
         void mPacketHandler_PacketReadDOValuesReply(byte errorFlags, byte startPointId, bool[] pointData)
         {
-            // The reply is always applied to mCurPointId. If the selection changes while a reply
-            // is in flight, the previous point's state can appear under the new title.
+            // Only a reply whose range holds mCurPointId is applied, so a reply still in flight
+            // for the previous point, or for another range, does not change the title.
+            if (errorFlags != 0 || mCurPointId < startPointId || mCurPointId >= startPointId + pointData.Length)
+                return;
             String curValueString = "is currently Off";
 
-            if (pointData[0])
+            if (pointData[mCurPointId - startPointId])
                 curValueString = "is currently On";
 
             lblPointTitle.Text = string.Format("Digital Output {0} {1}", mCurPointId + 1, curValueString);

@@ -265,7 +265,7 @@ namespace SMSRTUConfig
 
 		public Control GetCellRTU()
 		{
-			return Users_CellRTU[LabelOrder[0]];
+			return Users_DeviceType[LabelOrder[0]];
 		}
 
 		public string GetFirstUser()
@@ -321,10 +321,8 @@ namespace SMSRTUConfig
 				Users_Name[y].Tag = y.ToString();
 				Users_Name[y].Name = "lblUsers_Name" + y.ToString();
 
-				if ( y > 0 )
-				{
-					Users_Name[y].Visible = false;
-				}
+				// Not hidden here: on Mono an EditLabel (its handle made early by MaxLen) hidden
+				// before the form is shown never draws again. ClearAddressBook hides the empty rows.
 				this.Controls.Add(Users_Name[y]);
 
 				Users_CheckBox[y] = new CheckBox();
@@ -694,10 +692,10 @@ namespace SMSRTUConfig
         {
             for (int i = 0; i < Users_DeviceType.Length; i++)
             {
-                // Only one entry may be SMSC-P2P. Any other P2P entry is set back to SMSC with the
-                // handler detached, so the change does not call this method again, and the list is
-                // then sent once more.
-                if (Users_DeviceType[i].SelectedIndex == 2 && i != currentDevice)
+                // Only one entry may be SMSC-P2P. Once this entry is P2P, any other P2P entry is set
+                // back to SMSC with the handler detached, so the change does not call this method
+                // again, and the list is then sent once more.
+                if (Users_DeviceType[currentDevice].SelectedIndex == 2 && Users_DeviceType[i].SelectedIndex == 2 && i != currentDevice)
                 {
                     Users_DeviceType[i].SelectedIndexChanged -= new System.EventHandler(this.DeviceType_SelectedIndexChanged);
                     Users_DeviceType[i].SelectedIndex = 1;

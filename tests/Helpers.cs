@@ -115,6 +115,34 @@ namespace Tests
 			WaitFor(() => false, ms);
 		}
 
+		/// <summary>Titles of the dialogs AnswerDialog has answered.</summary>
+		public static readonly List<string> Answered = new List<string>();
+
+		/// <summary>Answers the next dialog titled title, once it shows, by clicking its button captioned button.</summary>
+		public static void AnswerDialog(string title, string button)
+		{
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+			timer.Interval = 50;
+			timer.Tick += delegate
+			{
+				foreach (Form form in Application.OpenForms)
+				{
+					if (form.Text != title || !form.Visible) continue;
+					foreach (Control control in form.Controls)
+					{
+						if (control is Button && control.Text == button)
+						{
+							timer.Stop();
+							Answered.Add(title);
+							((Button)control).PerformClick();
+							return;
+						}
+					}
+				}
+			};
+			timer.Start();
+		}
+
 		public static object Call(object target, string method, params object[] args)
 		{
 			return target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(target, args);

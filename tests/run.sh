@@ -6,4 +6,4 @@ cd "$(dirname "$0")"
 dotnet build Tests.csproj
 runner=$(ls -d "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 cd bin/Debug/net48
-LD_PRELOAD=$PWD/libptyshim.so mono "$runner" Tests.dll -noshadow -parallel none "$@"
+LD_PRELOAD=$PWD/libptyshim.so timeout 1200 mono "$runner" Tests.dll -noshadow -parallel none "$@"

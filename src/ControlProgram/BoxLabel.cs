@@ -475,7 +475,10 @@ namespace SMSRTUConfig.ControlProgram
 				if (result == System.Windows.Forms.DialogResult.OK)
 				{
 					SetText(frmEditCondition.GetResult());
-					_savedCondition = frmEditCondition.GetCondition();
+					// The dialog only builds a condition when the user goes through its steps; OK on
+					// the text it was opened with keeps the condition held.
+					if (frmEditCondition.GetResult() != _savedText)
+						_savedCondition = frmEditCondition.GetCondition();
 				}
 				else
 				{

@@ -2,7 +2,7 @@ using System;
 
 namespace SMSRTUConfig.HelperModules
 {
-	/// <summary>The scaling of one analogue point: raw counts 0 to RawMax shown as ScaleLow to ScaleHigh.</summary>
+	/// <summary>The scaling of one analogue point: raw counts 0 to RawMax shown as ScaleLow to ScaleHigh, in Units ("" until set).</summary>
 	public class AnalogProps
 	{
 		public bool IsScaling;
@@ -16,12 +16,13 @@ namespace SMSRTUConfig.HelperModules
 	{
 		public const int RawMax = 1023;
 
-		public static UInt16 ScaleToRaw(UInt16 value, bool percent, AnalogProps props)
+		/// <summary>A scaled value (or with percent, a percentage of the range) as raw counts, held to 0..RawMax.</summary>
+		public static UInt16 ScaleToRaw(double value, bool percent, AnalogProps props)
 		{
 			double raw = value;
 			if (percent)
 			{
-				raw = value * (double)RawMax / 100.0;
+				raw = value * RawMax / 100.0;
 			}
 			else if (props.IsScaling && props.ScaleHigh != props.ScaleLow)
 			{
@@ -30,11 +31,21 @@ namespace SMSRTUConfig.HelperModules
 			return (UInt16)Math.Max(0, Math.Min(RawMax, Math.Round(raw)));
 		}
 
+		/// <summary>
+		/// Raw counts as a scaled value (or a whole percentage), rounded to the fewest decimals that
+		/// still give back the same raw count, so a trigger entered as 4 reads back as 4, not 3.998.
+		/// </summary>
 		public static double RawToScale(UInt16 raw, bool percent, AnalogProps props)
 		{
 			if (percent) return Math.Round(raw * 100.0 / RawMax);
-			if (!props.IsScaling) return raw;
-			return Math.Round(props.ScaleLow + raw * (props.ScaleHigh - props.ScaleLow) / RawMax, 2);
+			if (!props.IsScaling || props.ScaleHigh == props.ScaleLow) return raw;
+			double value = props.ScaleLow + raw * (props.ScaleHigh - props.ScaleLow) / RawMax;
+			for (int decimals = 0; decimals < 6; decimals++)
+			{
+				double rounded = Math.Round(value, decimals);
+				if (ScaleToRaw(rounded, false, props) == raw) return rounded;
+			}
+			return Math.Round(value, 6);
 		}
 	}
 }

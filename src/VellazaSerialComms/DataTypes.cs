@@ -88,5 +88,11 @@ namespace VellazaSerialComms
 			AND = 1,
 			OR = 2
 		}
+
+		public GATEVALUE Value = GATEVALUE.NONE;
+		/// <summary>The conditions feeding this gate, bit n for condition n.</summary>
+		public byte Inputs;
+		/// <summary>Whether the gate's output feeds the program's outcome.</summary>
+		public bool ToResult;
 	}
 }
