@@ -64,6 +64,9 @@ namespace SMSRTUConfig
             mPacketHandler = packetHandler;
             mAddressBook = addressBook;
             mOverview = overview;
+            // Set after InitializeComponent, as MaxLen also sizes the edit box.
+            lblPointName.MaxLen = Constants.MaxNameLen;
+            lblUnits.MaxLen = Constants.MaxUnitsLen;
 
             mPacketHandler.PacketApplicationReadAnalogInput += new PacketApplicationReadAnalogInputDelegate(mPacketHandler_PacketApplicationReadAnalogInput);
             mPacketHandler.PacketApplicationWriteAnalogInput += new PacketApplicationWriteAnalogInputDelegate(mPacketHandler_PacketApplicationWriteAnalogInput);
@@ -713,7 +716,6 @@ namespace SMSRTUConfig
             // lblPointName
             // 
             this.lblPointName.Location = new System.Drawing.Point(75, 58);
-            this.lblPointName.MaxLen = 30;
             this.lblPointName.Name = "lblPointName";
             this.lblPointName.NumericsOnly = false;
             this.lblPointName.Size = new System.Drawing.Size(246, 18);
@@ -724,7 +726,6 @@ namespace SMSRTUConfig
             // lblUnits
             // 
             this.lblUnits.Location = new System.Drawing.Point(75, 84);
-            this.lblUnits.MaxLen = 7;
             this.lblUnits.Name = "lblUnits";
             this.lblUnits.NumericsOnly = false;
             this.lblUnits.Size = new System.Drawing.Size(100, 18);

@@ -90,7 +90,6 @@ namespace SMSRTUConfig
             for (int i = 0; i < MaxGates; i++)
             {
                 BoxAndOr gate = mGateBoxes[i] = new BoxAndOr();
-                gate.Id = i;
                 gate.AndOrBoxClick += new BoxAndOr.AndOrBoxClickDelegate(Gate_AndOrBoxClick);
                 gate.AndOrBoxInConnectorClick += new BoxAndOr.AndOrBoxInConnectorClickDelegate(Box_InConnectorClick);
                 gate.AndOrBoxOutConnectorClick += new BoxAndOr.AndOrBoxOutConnectorClickDelegate(Box_OutConnectorClick);

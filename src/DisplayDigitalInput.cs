@@ -438,6 +438,7 @@ namespace SMSRTUConfig
             // lblPointTitle
             // 
             this.lblPointTitle.AutoSize = true;
+            this.lblPointTitle.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblPointTitle.ForeColor = System.Drawing.Color.Gold;
             this.lblPointTitle.Location = new System.Drawing.Point(20, 28);
             this.lblPointTitle.Name = "lblPointTitle";
@@ -447,6 +448,7 @@ namespace SMSRTUConfig
             // label8
             // 
             this.label8.AutoSize = true;
+            this.label8.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.label8.ForeColor = System.Drawing.Color.FromArgb(214, 223, 245);
             this.label8.Location = new System.Drawing.Point(20, 58);
             this.label8.Name = "label8";
@@ -456,6 +458,7 @@ namespace SMSRTUConfig
             // lblPCText
             // 
             this.lblPCText.AutoSize = true;
+            this.lblPCText.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblPCText.ForeColor = System.Drawing.Color.FromArgb(214, 223, 245);
             this.lblPCText.Location = new System.Drawing.Point(20, 84);
             this.lblPCText.Name = "lblPCText";
@@ -465,6 +468,7 @@ namespace SMSRTUConfig
             // lblAlarmHeading
             // 
             this.lblAlarmHeading.AutoSize = true;
+            this.lblAlarmHeading.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblAlarmHeading.ForeColor = System.Drawing.Color.Gold;
             this.lblAlarmHeading.Location = new System.Drawing.Point(20, 114);
             this.lblAlarmHeading.Name = "lblAlarmHeading";
@@ -474,6 +478,7 @@ namespace SMSRTUConfig
             // lblEnabledText
             // 
             this.lblEnabledText.AutoSize = true;
+            this.lblEnabledText.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblEnabledText.ForeColor = System.Drawing.Color.FromArgb(214, 223, 245);
             this.lblEnabledText.Location = new System.Drawing.Point(20, 140);
             this.lblEnabledText.Name = "lblEnabledText";
@@ -483,6 +488,7 @@ namespace SMSRTUConfig
             // lblEventText
             // 
             this.lblEventText.AutoSize = true;
+            this.lblEventText.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblEventText.ForeColor = System.Drawing.Color.FromArgb(214, 223, 245);
             this.lblEventText.Location = new System.Drawing.Point(20, 164);
             this.lblEventText.Name = "lblEventText";
@@ -492,6 +498,7 @@ namespace SMSRTUConfig
             // lblTriggerText
             // 
             this.lblTriggerText.AutoSize = true;
+            this.lblTriggerText.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblTriggerText.ForeColor = System.Drawing.Color.FromArgb(214, 223, 245);
             this.lblTriggerText.Location = new System.Drawing.Point(20, 188);
             this.lblTriggerText.Name = "lblTriggerText";
@@ -501,6 +508,7 @@ namespace SMSRTUConfig
             // lblResetText
             // 
             this.lblResetText.AutoSize = true;
+            this.lblResetText.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblResetText.ForeColor = System.Drawing.Color.FromArgb(214, 223, 245);
             this.lblResetText.Location = new System.Drawing.Point(20, 212);
             this.lblResetText.Name = "lblResetText";
@@ -510,6 +518,7 @@ namespace SMSRTUConfig
             // lblExText
             // 
             this.lblExText.AutoSize = true;
+            this.lblExText.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblExText.ForeColor = System.Drawing.Color.FromArgb(214, 223, 245);
             this.lblExText.Location = new System.Drawing.Point(20, 240);
             this.lblExText.Name = "lblExText";
@@ -519,6 +528,7 @@ namespace SMSRTUConfig
             // lblExMessage
             // 
             this.lblExMessage.AutoSize = false;
+            this.lblExMessage.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblExMessage.ForeColor = System.Drawing.Color.FromArgb(214, 223, 150);
             this.lblExMessage.Location = new System.Drawing.Point(20, 262);
             this.lblExMessage.Name = "lblExMessage";
@@ -528,6 +538,7 @@ namespace SMSRTUConfig
             // lblRTNText
             // 
             this.lblRTNText.AutoSize = true;
+            this.lblRTNText.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblRTNText.ForeColor = System.Drawing.Color.FromArgb(214, 223, 245);
             this.lblRTNText.Location = new System.Drawing.Point(20, 436);
             this.lblRTNText.Name = "lblRTNText";
@@ -537,6 +548,7 @@ namespace SMSRTUConfig
             // lblPerHeading
             // 
             this.lblPerHeading.AutoSize = true;
+            this.lblPerHeading.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblPerHeading.ForeColor = System.Drawing.Color.Gold;
             this.lblPerHeading.Location = new System.Drawing.Point(20, 468);
             this.lblPerHeading.Name = "lblPerHeading";
@@ -546,6 +558,7 @@ namespace SMSRTUConfig
             // lblPerSendText
             // 
             this.lblPerSendText.AutoSize = true;
+            this.lblPerSendText.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblPerSendText.ForeColor = System.Drawing.Color.FromArgb(214, 223, 245);
             this.lblPerSendText.Location = new System.Drawing.Point(20, 494);
             this.lblPerSendText.Name = "lblPerSendText";
@@ -555,6 +568,7 @@ namespace SMSRTUConfig
             // lblPerResetText
             // 
             this.lblPerResetText.AutoSize = true;
+            this.lblPerResetText.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblPerResetText.ForeColor = System.Drawing.Color.FromArgb(214, 223, 245);
             this.lblPerResetText.Location = new System.Drawing.Point(20, 518);
             this.lblPerResetText.Name = "lblPerResetText";
@@ -564,6 +578,7 @@ namespace SMSRTUConfig
             // lblPerUserText
             // 
             this.lblPerUserText.AutoSize = true;
+            this.lblPerUserText.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblPerUserText.ForeColor = System.Drawing.Color.FromArgb(214, 223, 245);
             this.lblPerUserText.Location = new System.Drawing.Point(20, 544);
             this.lblPerUserText.Name = "lblPerUserText";
@@ -573,6 +588,7 @@ namespace SMSRTUConfig
             // lblPerWhenText
             // 
             this.lblPerWhenText.AutoSize = true;
+            this.lblPerWhenText.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.lblPerWhenText.ForeColor = System.Drawing.Color.FromArgb(214, 223, 245);
             this.lblPerWhenText.Location = new System.Drawing.Point(20, 570);
             this.lblPerWhenText.Name = "lblPerWhenText";
@@ -708,7 +724,6 @@ namespace SMSRTUConfig
             // 
             // escSequence
             // 
-            this.escSequence.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
             this.escSequence.Location = new System.Drawing.Point(20, 292);
             this.escSequence.Name = "escSequence";
             this.escSequence.Size = new System.Drawing.Size(604, 133);
@@ -772,7 +787,6 @@ namespace SMSRTUConfig
             this.Controls.Add(this.lblPointName);
             this.Controls.Add(this.label8);
             this.Controls.Add(this.lblPointTitle);
-            this.Font = new System.Drawing.Font("Microsoft Sans Serif", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.Name = "DisplayDigitalInput";
             this.Size = new System.Drawing.Size(700, 600);
             this.ResumeLayout(false);

@@ -39,11 +39,6 @@ namespace SMSRTUConfig
         private System.Windows.Forms.ComboBox cmbTimeoutPeriod;
         private System.Windows.Forms.ComboBox cmbTimeoutOutput;
 
-        // Until MainForm passes the overview: the output names it hands have no point ids.
-        public DisplayP2P(MainForm parentForm, PacketHandler packetHandler) : this(parentForm, packetHandler, null)
-        {
-        }
-
         public DisplayP2P(MainForm parentForm, PacketHandler packetHandler, DisplayOverview overview)
         {
             InitializeComponent();
@@ -168,12 +163,12 @@ namespace SMSRTUConfig
 
         private byte OutputId(string name)
         {
-            return mOverview == null ? NoOutput : mOverview.GetOutputPointId(name);
+            return mOverview.GetOutputPointId(name);
         }
 
         private string OutputName(byte pointId)
         {
-            return (pointId < Constants.MaxDigital && mOverview != null) ? mOverview.GetOutputPointName(pointId) : null;
+            return pointId < Constants.MaxDigital ? mOverview.GetOutputPointName(pointId) : null;
         }
 
         void mPacketHandler_PacketApplicationReadP2P(byte errorFlags, bool enabled, bool polling, ushort pollingPeriod, bool timeout, ushort timeoutPeriod, byte timeoutOutput)

@@ -150,11 +150,13 @@ namespace SMSRTUConfig
         public void SetOnlineState(bool online)
         {
             btnSetClock.Enabled = online;
-            if (!online)
+            if (online)
             {
-                mClockKnown = false;
-                lblClock.Text = "Not connected";
+                mPacketHandler.SendReadClock();
+                return;
             }
+            mClockKnown = false;
+            lblClock.Text = "Not connected";
         }
 
         public Control GetRTUNameLabel()

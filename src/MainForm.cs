@@ -144,7 +144,7 @@ namespace SMSRTUConfig
 			mDisplayAnalogOutput =  new DisplayAnalogOutput(this, mPacketHandler, mDisplayOverview);
 			mDisplayDigitalInput =  new DisplayDigitalInput(this, mPacketHandler, mDisplayUsers, mDisplayOverview);
 			mDisplayDigitalOutput =  new DisplayDigitalOutput(this, mPacketHandler, mDisplayOverview);
-			mDisplayP2P = new DisplayP2P(this, mPacketHandler);
+			mDisplayP2P = new DisplayP2P(this, mPacketHandler, mDisplayOverview);
 			panelHeading.Text = mDisplaySystem.PanelName();
 			Controls.Add(mBalloon);
 			mBalloon.Visible = false;
