@@ -90,6 +90,8 @@ namespace SMSRTUConfig
 
 		/// <summary>Current panel i.e. the one on show</summary>
 		PanelNames mCurrentPanel = PanelNames.None;
+		/// <summary>Name label of the point on show, e.g. "lblDI_Name3"</summary>
+		string mCurrentPointLabel = string.Empty;
 		PacketHandler mPacketHandler;
         private HelperModules.frmPleaseWait _frmPleaseWait;
 		private bool _logDiagnostics = false;
@@ -1074,7 +1076,8 @@ namespace SMSRTUConfig
 			// If there is already a matching task item in this expando then either update it or delete it depending on the expText
 			XPExplorerBar.TaskItem TI = expandos_GetTaskItem(TheExpando, expName);
 			// Header label matches one of the DI/DO etc. that have been specifically selected
-			// This needs to be updated as well as any expandos
+			// This needs to be updated as well as any expandos, for the point on show only
+			if (expName == mCurrentPointLabel)
 			switch (mCurrentPanel)
 			{
 				case PanelNames.DigitalInput:
@@ -1299,26 +1302,31 @@ namespace SMSRTUConfig
 					break;
 				case PanelNames.Control:
                     mDisplayControlPrograms.BringToFront();
+					mCurrentPointLabel = "lblCP_Name" + pointNo;
                     panelHeading.Text = mDisplayControlPrograms.PanelName() + ": " + pointName;
                     mDisplayControlPrograms.InitialiseForm(pointName, pointNo, labelEdit);
 					break;
 				case PanelNames.DigitalInput:
                     mDisplayDigitalInput.BringToFront();
+					mCurrentPointLabel = "lblDI_Name" + pointNo;
 					panelHeading.Text = mDisplayDigitalInput.PanelName() + ": " + pointName;
                     mDisplayDigitalInput.InitialiseIOForm(pointName, pointNo, labelEdit, mDisplaySystem.GetRTUName());
 					break;
 				case PanelNames.DigitalOutput:
                     mDisplayDigitalOutput.BringToFront();
+					mCurrentPointLabel = "lblDO_Name" + pointNo;
 					panelHeading.Text = mDisplayDigitalOutput.PanelName() + ": " + pointName;
                     mDisplayDigitalOutput.InitialiseIOForm(pointName, pointNo, labelEdit);
 					break;
 				case PanelNames.AnalogInput:
                     mDisplayAnalogInput.BringToFront();
+					mCurrentPointLabel = "lblAI_Name" + pointNo;
 					panelHeading.Text = mDisplayAnalogInput.PanelName() + ": " + pointName;
                     mDisplayAnalogInput.InitialiseIOForm(pointName, pointNo, labelEdit, mDisplaySystem.GetRTUName());
 					break;
 				case PanelNames.AnalogOutput:
                     mDisplayAnalogOutput.BringToFront();
+					mCurrentPointLabel = "lblAO_Name" + pointNo;
 					panelHeading.Text = mDisplayAnalogOutput.PanelName() + ": " + pointName;
                     mDisplayAnalogOutput.InitialiseIOForm(pointName, pointNo, labelEdit);
 					break;

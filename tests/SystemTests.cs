@@ -33,26 +33,30 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// On Mono the file dialogs are managed forms: once the one titled so is open, its file
-		/// name box (the editable combo box) is filled in and its accept button pressed.
+		/// On Mono the file dialogs are managed forms: while the one titled so is open, its file
+		/// name box (the editable combo box) is filled in and its accept button pressed, again on
+		/// each tick in case the dialog was not ready yet, until it has closed.
 		/// </summary>
 		private static void AnswerFileDialog(string title, string path)
 		{
+			bool seen = false;
 			Timer timer = new Timer();
-			timer.Interval = 100;
+			timer.Interval = 200;
 			timer.Tick += delegate
 			{
-				foreach (Form form in Application.OpenForms)
+				Form dialog = null;
+				foreach (Form form in Application.OpenForms) if (form.Text == title && form.Visible) dialog = form;
+				if (dialog == null)
 				{
-					if (form.Text != title) continue;
-					timer.Dispose();
-					foreach (Control control in form.Controls)
-					{
-						if (control.GetType() == typeof(ComboBox) && ((ComboBox)control).DropDownStyle == ComboBoxStyle.DropDown) control.Text = path;
-					}
-					((Button)form.AcceptButton).PerformClick();
+					if (seen) timer.Dispose();
 					return;
 				}
+				seen = true;
+				foreach (Control control in dialog.Controls)
+				{
+					if (control.GetType() == typeof(ComboBox) && ((ComboBox)control).DropDownStyle == ComboBoxStyle.DropDown) control.Text = path;
+				}
+				((Button)dialog.AcceptButton).PerformClick();
 			};
 			timer.Start();
 		}
