@@ -33,30 +33,26 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// On Mono the file dialogs are managed forms: while the one titled so is open, its file
-		/// name box (the editable combo box) is filled in and its accept button pressed, again on
-		/// each tick in case the dialog was not ready yet, until it has closed.
+		/// On Mono the file dialogs are managed forms: once the one titled so is open, its file
+		/// name box (the editable combo box) is filled in and its accept button pressed.
 		/// </summary>
 		private static void AnswerFileDialog(string title, string path)
 		{
-			bool seen = false;
 			Timer timer = new Timer();
-			timer.Interval = 200;
+			timer.Interval = 100;
 			timer.Tick += delegate
 			{
-				Form dialog = null;
-				foreach (Form form in Application.OpenForms) if (form.Text == title && form.Visible) dialog = form;
-				if (dialog == null)
+				foreach (Form form in Application.OpenForms)
 				{
-					if (seen) timer.Dispose();
+					if (form.Text != title) continue;
+					timer.Dispose();
+					foreach (Control control in form.Controls)
+					{
+						if (control.GetType() == typeof(ComboBox) && ((ComboBox)control).DropDownStyle == ComboBoxStyle.DropDown) control.Text = path;
+					}
+					((Button)form.AcceptButton).PerformClick();
 					return;
 				}
-				seen = true;
-				foreach (Control control in dialog.Controls)
-				{
-					if (control.GetType() == typeof(ComboBox) && ((ComboBox)control).DropDownStyle == ComboBoxStyle.DropDown) control.Text = path;
-				}
-				((Button)dialog.AcceptButton).PerformClick();
 			};
 			timer.Start();
 		}
@@ -133,11 +129,15 @@ namespace Tests
 		[Fact]
 		public void FileSavedAndLoadedThroughTheDialogsRestoresEveryPanelAndWritesTheDevice()
 		{
+			// Kept afterwards: the program remembers it as the folder its dialogs open next.
 			string folder = Path.Combine(Path.GetTempPath(), "q48-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(folder);
 			using (Device device = new Device())
 			using (App app = new App())
 			{
+				// Mono's dialog refuses any name while it shows a folder that does not exist, as the
+				// remembered one may no longer.
+				app.Form.WriteRegistry("LastConfigFolder", folder);
 				app.Connect(device);
 				DisplaySystem panel = app.Get<DisplaySystem>("mDisplaySystem");
 				ReadAll(app);
@@ -176,7 +176,6 @@ namespace Tests
 				app.Form.ButtonSave();
 				Assert.Equal(File.ReadAllText(Path.Combine(folder, "a.Q48")), File.ReadAllText(Path.Combine(folder, "b.Q48")));
 			}
-			Directory.Delete(folder, true);
 		}
 
 		[Fact]

@@ -73,8 +73,9 @@ def main():
             os.write(1, encode(command, bytes([error]) + bytes(writer.data)))
             print('command 0x%02x -> error %d' % (command, error), file=sys.stderr, flush=True)
             if os.environ.get('SMS_DEVICE_DUMP'):
-                with open(os.environ['SMS_DEVICE_DUMP'], 'w') as f:
+                with open(os.environ['SMS_DEVICE_DUMP'] + '.tmp', 'w') as f:
                     json.dump(state, f, indent=1)
+                os.replace(os.environ['SMS_DEVICE_DUMP'] + '.tmp', os.environ['SMS_DEVICE_DUMP'])
 
 
 if __name__ == '__main__':
