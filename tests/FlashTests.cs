@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using SMSRTUConfig;
 using SMSRTUConfig.HelperModules;
 using Xunit;
 
@@ -40,6 +42,36 @@ namespace Tests
 			Assert.Contains(FlashMagicHandler.FMStateMachine.Erase, steps);
 			Assert.Contains(FlashMagicHandler.FMStateMachine.Program, steps);
 			Assert.Contains(FlashMagicHandler.FMStateMachine.Verify, steps);
+		}
+
+		/// <summary>
+		/// From the menu: the file chosen is flashed, then the port is reopened, the device gets
+		/// its workshop defaults and the configuration is read. Windows names the port "COM3",
+		/// where FirmwareUpdate takes the port number from; a Linux port name gives 0 and stops it.
+		/// </summary>
+		[Fact]
+		public void FirmwareUpdateFlashesThenSendsTheDefaultsAndReads()
+		{
+			using (Device device = new Device())
+			using (App app = new App())
+			{
+				app.Form.Show();
+				app.Connect(device);
+				string[] names = new string[10], numbers = new string[10];
+				for (int i = 0; i < 10; i++) { names[i] = "User" + i; numbers[i] = "0215551234"; }
+				app.Link.SendWriteAddressBook(names, numbers, new byte[10]);
+				app.Settle();
+				Splash splash = app.Get<Splash>("mSplashScreen");
+				typeof(Splash).GetField("_lastAttemptedPort", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(splash, "COM3");
+				typeof(Splash).GetField("_port", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(splash, device.Port);
+				Ui.AnswerFileDialog("Load Firmware", HexFile(":00000001FF"));
+				Ui.Call(app.Form, "FirmwareUpdate");
+				Assert.True(Ui.WaitFor(() => app.Link.IsSerialPortOpen() && app.Get<System.Windows.Forms.Timer>("_tmrLoadData").Enabled == false, 15000));
+				app.Settle();
+				Assert.Equal("SMS Messenger Workbench - Connected", app.Form.Text);
+				Dictionary<string, object> user = (Dictionary<string, object>)((System.Collections.ArrayList)device.State()["users"])[0];
+				Assert.Equal("", user["name"]);
+			}
 		}
 
 		[Fact]

@@ -143,6 +143,31 @@ namespace Tests
 			timer.Start();
 		}
 
+		/// <summary>
+		/// On Mono the file dialogs are managed forms: once the one titled so is open, its file
+		/// name box (the editable combo box) is filled in and its accept button pressed.
+		/// </summary>
+		public static void AnswerFileDialog(string title, string path)
+		{
+			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+			timer.Interval = 100;
+			timer.Tick += delegate
+			{
+				foreach (Form form in Application.OpenForms)
+				{
+					if (form.Text != title) continue;
+					timer.Dispose();
+					foreach (Control control in form.Controls)
+					{
+						if (control.GetType() == typeof(ComboBox) && ((ComboBox)control).DropDownStyle == ComboBoxStyle.DropDown) control.Text = path;
+					}
+					((Button)form.AcceptButton).PerformClick();
+					return;
+				}
+			};
+			timer.Start();
+		}
+
 		public static object Call(object target, string method, params object[] args)
 		{
 			return target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(target, args);

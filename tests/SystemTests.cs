@@ -32,31 +32,6 @@ namespace Tests
 			return (Dictionary<string, object>)device.State()["system"];
 		}
 
-		/// <summary>
-		/// On Mono the file dialogs are managed forms: once the one titled so is open, its file
-		/// name box (the editable combo box) is filled in and its accept button pressed.
-		/// </summary>
-		private static void AnswerFileDialog(string title, string path)
-		{
-			Timer timer = new Timer();
-			timer.Interval = 100;
-			timer.Tick += delegate
-			{
-				foreach (Form form in Application.OpenForms)
-				{
-					if (form.Text != title) continue;
-					timer.Dispose();
-					foreach (Control control in form.Controls)
-					{
-						if (control.GetType() == typeof(ComboBox) && ((ComboBox)control).DropDownStyle == ComboBoxStyle.DropDown) control.Text = path;
-					}
-					((Button)form.AcceptButton).PerformClick();
-					return;
-				}
-			};
-			timer.Start();
-		}
-
 		/// <summary>Runs MainForm's load sequence, as it does on starting, to its end.</summary>
 		private static void ReadAll(App app)
 		{
@@ -146,7 +121,7 @@ namespace Tests
 				Edit(panel, "lblBalanceMessage", "Bal");
 				app.Form.expandos_Update("lblDO_Name2", "Gate", string.Empty);
 				app.Settle();
-				AnswerFileDialog("Save Configuration File", Path.Combine(folder, "a.Q48"));
+				Ui.AnswerFileDialog("Save Configuration File", Path.Combine(folder, "a.Q48"));
 				app.Form.ButtonSave();
 				Assert.Equal(2.10, app.Get<DisplayUsers>("mDisplayUsers").GetFirmwareVersionFromConfigurationFile(new VellazaSerialComms.INI.IniFile(Path.Combine(folder, "a.Q48"))), 2);
 
@@ -161,7 +136,7 @@ namespace Tests
 				guard.Interval = 30000;
 				guard.Tick += delegate { guard.Dispose(); Ui.Call(app.Form, "ClosePleaseWaitWindow"); };
 				guard.Start();
-				AnswerFileDialog("Select a Configuration File", Path.Combine(folder, "a.Q48"));
+				Ui.AnswerFileDialog("Select a Configuration File", Path.Combine(folder, "a.Q48"));
 				app.Form.ButtonLoad();
 				guard.Dispose();
 				app.Settle();
@@ -172,7 +147,7 @@ namespace Tests
 				Assert.Equal(Constants.SP_TelstraSMSC.ToString(), held["smsc"]);
 				Assert.Equal("Gate", ((System.Collections.IList)((Dictionary<string, object>)device.State()["names"])["DO"])[2]);
 
-				AnswerFileDialog("Save Configuration File", Path.Combine(folder, "b.Q48"));
+				Ui.AnswerFileDialog("Save Configuration File", Path.Combine(folder, "b.Q48"));
 				app.Form.ButtonSave();
 				Assert.Equal(File.ReadAllText(Path.Combine(folder, "a.Q48")), File.ReadAllText(Path.Combine(folder, "b.Q48")));
 			}
