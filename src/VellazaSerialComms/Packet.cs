@@ -82,6 +82,12 @@ namespace VellazaSerialComms
 			return this;
 		}
 
+		/// <summary>An escalation step: delay, user, action, output.</summary>
+		public PacketWriter Escalation(Escalation step)
+		{
+			return UShort(step.timeDelayS).Byte(step.userId).Byte(step.RTUAction).Byte(step.RTUDigitalOutputId);
+		}
+
 		public byte[] ToArray() { return mData.ToArray(); }
 	}
 
@@ -104,6 +110,17 @@ namespace VellazaSerialComms
 		public bool Bool() { return Byte() != 0; }
 		public ushort UShort() { return (ushort)(Byte() | (Byte() << 8)); }
 		public uint UInt() { return UShort() | ((uint)UShort() << 16); }
+
+		/// <summary>An escalation step as PacketWriter.Escalation writes it.</summary>
+		public Escalation Escalation()
+		{
+			Escalation step = new Escalation();
+			step.timeDelayS = UShort();
+			step.userId = Byte();
+			step.RTUAction = Byte();
+			step.RTUDigitalOutputId = Byte();
+			return step;
+		}
 
 		public string String()
 		{

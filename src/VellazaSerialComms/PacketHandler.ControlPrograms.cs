@@ -49,14 +49,7 @@ namespace VellazaSerialComms
 				}
 				byte resultInputs = reply.Byte();
 				Escalation[] result = new Escalation[4];
-				for (int i = 0; i < result.Length; i++)
-				{
-					result[i] = new Escalation();
-					result[i].timeDelayS = reply.UShort();
-					result[i].userId = reply.Byte();
-					result[i].RTUAction = reply.Byte();
-					result[i].RTUDigitalOutputId = reply.Byte();
-				}
+				for (int i = 0; i < result.Length; i++) result[i] = reply.Escalation();
 				bool smsOnReturn = reply.Bool();
 				if (PacketApplicationReadControlProgram != null)
 					PacketApplicationReadControlProgram(reply.Error, program, name, enabled, alarm, conditions, gates, resultInputs, result, smsOnReturn);
@@ -73,7 +66,7 @@ namespace VellazaSerialComms
 				w.Byte((byte)g.Value).Byte(g.Inputs).Bool(g.ToResult);
 			w.Byte(resultInputs);
 			foreach (Escalation e in result)
-				w.UShort(e.timeDelayS).Byte(e.userId).Byte(e.RTUAction).Byte(e.RTUDigitalOutputId);
+				w.Escalation(e);
 			w.Bool(smsOnReturn);
 			Send(CMD_WRITE_CP, w, delegate(PacketReader reply)
 			{

@@ -51,13 +51,7 @@ namespace VellazaSerialComms
 				settings.PCTrigger = reply.UInt();
 				settings.PeriodicUser = reply.Byte();
 				settings.PeriodicWhen = reply.Byte();
-				foreach (Escalation step in settings.Escalations)
-				{
-					step.timeDelayS = reply.UShort();
-					step.userId = reply.Byte();
-					step.RTUAction = reply.Byte();
-					step.RTUDigitalOutputId = reply.Byte();
-				}
+				for (int i = 0; i < settings.Escalations.Length; i++) settings.Escalations[i] = reply.Escalation();
 				if (PacketApplicationReadDigitalInput != null) PacketApplicationReadDigitalInput(reply.Error, point, settings);
 			});
 		}
@@ -66,10 +60,7 @@ namespace VellazaSerialComms
 		{
 			PacketWriter payload = new PacketWriter().Byte(pointId).Byte(settings.Flags).UInt(settings.PCTrigger)
 				.Byte(settings.PeriodicUser).Byte(settings.PeriodicWhen);
-			foreach (Escalation step in settings.Escalations)
-			{
-				payload.UShort(step.timeDelayS).Byte(step.userId).Byte(step.RTUAction).Byte(step.RTUDigitalOutputId);
-			}
+			foreach (Escalation step in settings.Escalations) payload.Escalation(step);
 			Send(CMD_WRITE_DI_SETTINGS, payload, delegate(PacketReader reply)
 			{
 				byte point = reply.Byte();

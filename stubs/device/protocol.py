@@ -56,6 +56,10 @@ class Reader:
     def uint(self):
         return self.ushort() | (self.ushort() << 16)
 
+    def escalation(self, step):
+        """Reads an escalation step (delay, user, action, output) into the dict step."""
+        step['delay'], step['user'], step['action'], step['output'] = self.ushort(), self.byte(), self.byte(), self.byte()
+
     def string(self):
         length = self.byte()
         text = self.data[self.pos:self.pos + length].decode('latin-1')
@@ -79,6 +83,9 @@ class Writer:
 
     def uint(self, value):
         return self.ushort(int(value) & 0xFFFF).ushort(int(value) >> 16)
+
+    def escalation(self, step):
+        return self.ushort(step['delay']).byte(step['user']).byte(step['action']).byte(step['output'])
 
     def string(self, text):
         raw = text.encode('latin-1')[:255]

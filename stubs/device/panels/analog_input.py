@@ -32,7 +32,7 @@ def read_settings(state, r, w):
     w.uint(point['scale_low'] & 0xFFFFFFFF).uint(point['scale_high'] & 0xFFFFFFFF).ushort(point['trigger_raw'])
     w.byte(point['periodic_user']).byte(point['periodic_when'])
     for step in point['escalation']:
-        w.ushort(step['delay']).byte(step['user']).byte(step['action']).byte(step['output'])
+        w.escalation(step)
     return 0
 
 
@@ -47,7 +47,7 @@ def write_settings(state, r, w):
     point['scale_low'], point['scale_high'], point['trigger_raw'] = signed(r.uint()), signed(r.uint()), r.ushort()
     point['periodic_user'], point['periodic_when'] = r.byte(), r.byte()
     for step in point['escalation']:
-        step['delay'], step['user'], step['action'], step['output'] = r.ushort(), r.byte(), r.byte(), r.byte()
+        r.escalation(step)
     return 0
 
 

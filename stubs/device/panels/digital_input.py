@@ -25,7 +25,7 @@ def read_settings(state, r, w):
     w.byte(index).byte(sum(1 << bit for bit, flag in enumerate(FLAGS) if point[flag]))
     w.uint(point['pc_trigger']).byte(point['periodic_user']).byte(point['periodic_when'])
     for step in point['escalation']:
-        w.ushort(step['delay']).byte(step['user']).byte(step['action']).byte(step['output'])
+        w.escalation(step)
     return 0
 
 
@@ -39,7 +39,7 @@ def write_settings(state, r, w):
         point[flag] = bool(flags & (1 << bit))
     point['pc_trigger'], point['periodic_user'], point['periodic_when'] = r.uint(), r.byte(), r.byte()
     for step in point['escalation']:
-        step['delay'], step['user'], step['action'], step['output'] = r.ushort(), r.byte(), r.byte(), r.byte()
+        r.escalation(step)
     return 0
 
 
