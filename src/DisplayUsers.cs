@@ -19,14 +19,14 @@ namespace SMSRTUConfig
 	/// </summary>
 	public class DisplayUsers : System.Windows.Forms.UserControl
 	{
-        private string _intlPatternLL_NZ = @"^\+(?<IntlCode>\d{2}\s*)(?<AreaCode>[1-9]\s*)(?<TelNumber>\d{3}\s*\d{4,5})";
-        private string _natlPatternLL_NZ = @"^(?<AreaCode>[0][1-9]\s*)(?<TelNumber>\d{3}\s*\d{4,5})";
-        private string _intlPatternMN_NZ = @"^\+(?<IntlCode>\d{2}\s*)(?<MobileNetwork>[1-9]\d{1}\s*)(?<TelNumber>\d{3}\s*\d{4,5})";
-        private string _natlPatternMN_NZ = @"^(?<MobileNetwork>[0]\d{2}\s*)(?<TelNumber>\d{3}\s*\d{4,5})";
-        private string _intlPatternLL_AU = @"^\+(?<IntlCode>\d{2}\s*)(?<AreaCode>[1-9]\s*)(?<TelNumber>\d{4}\s*\d{4})";
-        private string _natlPatternLL_AU = @"^(?<AreaCode>[0][1-9]\s*)(?<TelNumber>\d{4}\s*\d{4})";
-        private string _intlPatternMN_AU = @"^\+(?<IntlCode>\d{2}\s*)(?<MobileNetwork>[1-9]\d{2}\s*[0-9])(?<TelNumber>\d{1,2}\s*\d{1,4})";
-        private string _natlPatternMN_AU = @"^(?<MobileNetwork>[0]\d{3}\s*\d{1})(?<TelNumber>\d{2}\s*\d{1,4})";
+        private string _intlPatternLL_NZ = @"^\+(?<IntlCode>\d{2}\s*)(?<AreaCode>[1-9]\s*)(?<TelNumber>\d{3}\s*\d{4,5})$";
+        private string _natlPatternLL_NZ = @"^(?<AreaCode>[0][1-9]\s*)(?<TelNumber>\d{3}\s*\d{4,5})$";
+        private string _intlPatternMN_NZ = @"^\+(?<IntlCode>\d{2}\s*)(?<MobileNetwork>[1-9]\d{1}\s*)(?<TelNumber>\d{3}\s*\d{4,5})$";
+        private string _natlPatternMN_NZ = @"^(?<MobileNetwork>[0]\d{2}\s*)(?<TelNumber>\d{3}\s*\d{4,5})$";
+        private string _intlPatternLL_AU = @"^\+(?<IntlCode>\d{2}\s*)(?<AreaCode>[1-9]\s*)(?<TelNumber>\d{4}\s*\d{4})$";
+        private string _natlPatternLL_AU = @"^(?<AreaCode>[0][1-9]\s*)(?<TelNumber>\d{4}\s*\d{4})$";
+        private string _intlPatternMN_AU = @"^\+(?<IntlCode>\d{2}\s*)(?<MobileNetwork>[1-9]\d{2}\s*[0-9])(?<TelNumber>\d{1,2}\s*\d{1,4})$";
+        private string _natlPatternMN_AU = @"^(?<MobileNetwork>[0]\d{3}\s*\d{1})(?<TelNumber>\d{2}\s*\d{1,4})$";
         private Regex _reg;
         private Match _match;
 
@@ -637,6 +637,10 @@ namespace SMSRTUConfig
                 Test_Cell[Idx].Visible = false;
                 User_Delete[Idx].Visible = false;
                 Test_Icon[Idx].Visible = false;
+                Test_Timeout[Idx] = int.MaxValue;
+                Users_CheckBox[Idx].Checked = false;
+                Users_Balance[Idx].Checked = false;
+                Users_DeviceType[Idx].SelectedIndex = 0;
                 SortPhoneBook();
                 ShowAddUser();
                 SendWriteEntireAddressBook();
@@ -765,8 +769,7 @@ namespace SMSRTUConfig
 			}
 
 
-            // Spaces are removed before matching. Each pattern is anchored only at the start, so
-            // extra trailing digits still pass.
+            // Spaces are removed before matching. Each pattern must match the whole number.
             if (IsValidPhoneNumber(Value, out msg) == false)
             {
                 string msgReq = "Invalid Phone number, valid format are:\n"+
@@ -894,6 +897,10 @@ namespace SMSRTUConfig
 			Test_Cell[Idx].Visible = false;
             User_Delete[Idx].Visible = false;
             Test_Icon[Idx].Visible = false;
+			Test_Timeout[Idx] = int.MaxValue;
+			Users_CheckBox[Idx].Checked = false;
+			Users_Balance[Idx].Checked = false;
+			Users_DeviceType[Idx].SelectedIndex = 0;
             SortPhoneBook();
 			ShowAddUser();
 			// Sent even though the number was cancelled, in case only the name had been changed.
@@ -1268,10 +1275,11 @@ namespace SMSRTUConfig
 
 		private string CellLocalToInternational( string localNo )
 		{
-			// A number of fewer than two characters is returned as is; otherwise the leading
-			// digit, taken to be the trunk zero, is replaced by the country prefix, with 64 when
-			// none is set.
+			// A number of fewer than two characters is returned as is, and one already in
+			// international form loses only its '+'; otherwise the leading digit, taken to be the
+			// trunk zero, is replaced by the country prefix, with 64 when none is set.
 			if( localNo.Length < 2 ) return localNo;
+			if( localNo[0] == '+' ) return localNo.Substring(1);
 
 			string CtyPfx = mParentForm.CountryPrefix;
 			if (CtyPfx.Length == 0) CtyPfx = "64";		// Assume New Zealand
@@ -1427,14 +1435,14 @@ namespace SMSRTUConfig
 		}
         /// <summary>
         /// A stored number that fails every pattern but starts with a nonzero digit is tried again
-        /// with "+" in front; if that still fails, a fixed placeholder number is used. A number
-        /// that starts with '+' or '0' is returned unchanged even when it is invalid.
+        /// with "+" in front; if that still fails, the stored number is kept. An empty number, or
+        /// one that starts with '+' or '0', is returned unchanged even when it is invalid.
         /// </summary>
         private string CorrectPhoneNumber(string phoneNumber)
         {
             string msg = "";
             string newPN = phoneNumber;
-            if (IsValidPhoneNumber(phoneNumber, out msg))
+            if (phoneNumber.Length == 0 || IsValidPhoneNumber(phoneNumber, out msg))
                 return newPN;
             if (phoneNumber[0] != '+')
             {
@@ -1443,7 +1451,7 @@ namespace SMSRTUConfig
                 {
                     newPN = "+" + phoneNumber;
                     if (IsValidPhoneNumber(newPN, out msg) == false)
-                        newPN = "+64210000000";
+                        newPN = phoneNumber;
 
                 }
             }

@@ -201,5 +201,103 @@ namespace Tests
 				Assert.Equal(0, Held(device, 2)["flags"]);
 			}
 		}
+
+		[Fact]
+		public void EscapeOnANumberKeepsTheEntry()
+		{
+			using (Device device = new Device())
+			using (App app = new App())
+			using (Dialogs dialogs = new Dialogs())
+			{
+				DisplayUsers users = Start(app, device);
+				Add(users, 0, "Zed", "021 555 1234");
+				EditLabel cell = Row<EditLabel>(users, "Users_Cell", 0);
+				Ui.Call(cell, "EditLabel_Click", null, EventArgs.Empty);
+				Ui.Call(cell, "txtEdit_KeyDown", null, new KeyEventArgs(Keys.Escape));
+				app.Settle();
+				Assert.Equal("021 555 1234", cell.Text);
+				Assert.Equal("Zed", Held(device, 0)["name"]);
+				Assert.Equal("021 555 1234", Held(device, 0)["number"]);
+			}
+		}
+
+		[Fact]
+		public void ADeletedP2PEntryLeavesNoFlags()
+		{
+			using (Device device = new Device())
+			using (App app = new App())
+			using (Dialogs dialogs = new Dialogs())
+			{
+				DisplayUsers users = Start(app, device);
+				Add(users, 0, "Box", "021 555 1234");
+				Row<ComboBox>(users, "Users_DeviceType", 0).SelectedIndex = 2;
+				app.Settle();
+				Ui.Call(Row<Button>(users, "User_Delete", 0), "OnClick", EventArgs.Empty);
+				app.Settle();
+				Assert.Equal("", Held(device, 0)["name"]);
+				Assert.Equal(0, Held(device, 0)["flags"]);
+
+				// P2P mode then has no entry to work with.
+				Ui.Call(app.Form, "tiP2P_Click", null, EventArgs.Empty);
+				Ui.Call(Ui.Field<BooleanLabel>(app.Get<DisplayP2P>("mDisplayP2P"), "lblP2PMode"), "OnClick", EventArgs.Empty);
+				app.Settle();
+				Assert.True(Ui.WaitFor(() => dialogs.Texts.Contains("P2P mode needs an SMSC-P2P entry in the Address Book.")));
+			}
+		}
+
+		[Fact]
+		public void ANumberWithExtraDigitsIsRefused()
+		{
+			using (Device device = new Device())
+			using (App app = new App())
+			using (Dialogs dialogs = new Dialogs())
+			{
+				DisplayUsers users = Start(app, device);
+				Assert.True(Edit(Row<EditLabel>(users, "Users_Name", 0), "Zed"));
+				Assert.False(Edit(Row<EditLabel>(users, "Users_Cell", 0), "021555123499999"));
+				Assert.True(Ui.WaitFor(() => dialogs.Texts.Count == 1));
+				Assert.StartsWith("Invalid Phone number", dialogs.Texts[0]);
+			}
+		}
+
+		[Fact]
+		public void OlderFirmwareGetsInternationalNumbersWithoutThePlus()
+		{
+			using (Device device = new Device())
+			using (App app = new App())
+			using (Dialogs dialogs = new Dialogs())
+			{
+				DisplayUsers users = Start(app, device);
+				typeof(DisplaySystem).GetField("mFirmwareVersion", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+					.SetValue(app.Get<DisplaySystem>("mDisplaySystem"), 2.05);
+				Add(users, 0, "Zed", "+6421555123");
+				Add(users, 1, "Ann", "021555123");
+				app.Settle();
+				Assert.Equal("6421555123", Held(device, 0)["number"]);
+				Assert.Equal("6421555123", Held(device, 1)["number"]);
+			}
+		}
+
+		[Fact]
+		public void AFileKeepsUnmatchedAndEmptyNumbers()
+		{
+			string path = System.IO.Path.GetTempFileName();
+			System.IO.File.WriteAllText(path, "[Users]\n0=Ann,12345,False,0,False\n1=Bob,,False,0,False\n2=Cy,021 555 1234,False,0,False\n");
+			using (Device device = new Device())
+			using (App app = new App())
+			using (Dialogs dialogs = new Dialogs())
+			{
+				DisplayUsers users = Start(app, device);
+				// As ButtonLoad does online: the file into the panel, then the panel to the device.
+				users.LoadFromDisk(new VellazaSerialComms.INI.IniFile(path));
+				users.SaveRTUData();
+				app.Settle();
+				Assert.Equal("12345", Row<EditLabel>(users, "Users_Cell", 0).Text);
+				Assert.Equal("", Row<EditLabel>(users, "Users_Cell", 1).Text);
+				Assert.Equal("021 555 1234", Row<EditLabel>(users, "Users_Cell", 2).Text);
+				Assert.Equal("12345", Held(device, 0)["number"]);
+			}
+			System.IO.File.Delete(path);
+		}
 	}
 }

@@ -276,16 +276,16 @@ namespace SMSRTUConfig.HelperModules
 				// which would otherwise save the text.
 				_ignoreLeave = true;
 				txtEdit.Visible = false;
-				txtEdit.Text = "";
 				lblStatic.Visible = true;
 				SizeToText();
 
-				// throw cancelled event if we had a start value
-				// as we now have nothing!
+				// throw cancelled event if the edit was left empty
+				// or there is no previous value to restore
 				if( txtEdit.Text.Length == 0 || lblStatic.Text.Length == 0 )
 				{
 					if( EditLabelCancelled != null ) EditLabelCancelled( this.Tag );
 				}
+				txtEdit.Text = "";
 
 				return true;
 			}
