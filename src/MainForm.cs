@@ -778,8 +778,8 @@ namespace SMSRTUConfig
 			{
 				IntPtr DeviceEvent = m.WParam;
 				int Event = DeviceEvent.ToInt32();
-				// When a device is removed, the serial port is closed at once. The true argument
-				// is not explained by the code shown. Other device-change events go to the base
+				// When a device is removed, the serial port is closed if it was the one removed;
+				// the true argument asks for that check. Other device-change events go to the base
 				// handler.
 				if (Event == DBT_DEVICEREMOVECOMPLETE)
 				{
@@ -926,8 +926,8 @@ namespace SMSRTUConfig
 
         /// <summary>
         /// Called by a panel when its exchange fails. The sequence jumps to End, so the next tick
-        /// closes the wait dialog and the tool goes offline. The argument is false, so the
-        /// connection test is not reset to Idle here.
+        /// closes the wait dialog and the tool goes offline. The connection test goes back to Idle,
+        /// so the search for the device resumes.
         /// </summary>
         public void LoadRTUDataFailed()
         {
@@ -937,7 +937,7 @@ namespace SMSRTUConfig
                 mPacketHandler.CloseSerialPort();
             }
             mCommPort = string.Empty;
-            UpdateConnectionMode(false);
+            UpdateConnectionMode(true);
         }
         /// <summary>
         /// The state is set to Found while the message box is up, so the connection test does not
@@ -2462,7 +2462,7 @@ namespace SMSRTUConfig
         /// A non-empty last error means the flash failed. The error is shown, and the tool stays
         /// offline with the search set back to Idle. After success, the port is reopened, factory
         /// defaults are sent to the freshly programmed device, and the load sequence reruns from
-        /// System.
+        /// System, reading the device into the panels.
         /// </summary>
         private void FMHandler_FlashComplete()
         {
@@ -2484,6 +2484,7 @@ namespace SMSRTUConfig
                 _connTestState = eConnTest.Found;
                 OpenPort();
                 mPacketHandler.SendWorkshopFactoryDefaults(PacketHandler.eApplicationType.Programming);
+                _loadRTUData = true;
                 this._loadState = eLoadState.System;
                 TimerLoadOn();
             }
@@ -2575,9 +2576,7 @@ namespace SMSRTUConfig
         #region Factory Default confirmation
         /// <summary>
         /// Only allowed online. After confirmation the device is reset to defaults and its
-        /// configuration is read back. That read uses whatever _loadRTUData was last set to; after
-        /// a Write choice or a file load it is false, and the panels' values are written to the
-        /// device instead.
+        /// configuration is read back into the panels.
         /// </summary>
         private void FactoryDefault()
         {
@@ -2592,6 +2591,7 @@ namespace SMSRTUConfig
             if (New2.ShowDialog() == DialogResult.OK)
             {
                 mPacketHandler.SendUserFactoryDefaults();
+                _loadRTUData = true;
                 _loadState = eLoadState.System;
                 _tmrLoadData.Start();
                 _frmPleaseWait = new HelperModules.frmPleaseWait();

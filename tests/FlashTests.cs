@@ -61,6 +61,10 @@ namespace Tests
 				for (int i = 0; i < 10; i++) { names[i] = "User" + i; numbers[i] = "0215551234"; }
 				app.Link.SendWriteAddressBook(names, numbers, new byte[10]);
 				app.Settle();
+				// The panels hold what the device had, and the last choice was Write.
+				app.Get<DisplayUsers>("mDisplayUsers").LoadRTUData();
+				app.Settle();
+				typeof(MainForm).GetField("_loadRTUData", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(app.Form, false);
 				Splash splash = app.Get<Splash>("mSplashScreen");
 				typeof(Splash).GetField("_lastAttemptedPort", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(splash, "COM3");
 				typeof(Splash).GetField("_port", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(splash, device.Port);

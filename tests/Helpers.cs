@@ -27,8 +27,8 @@ namespace Tests
 		public Device(string port)
 		{
 			Port = port;
-			Inputs = Port + ".inputs";
-			mDump = Port + ".json";
+			Inputs = Path.Combine(Path.GetTempPath(), Path.GetFileName(Port)) + ".inputs";
+			mDump = Path.Combine(Path.GetTempPath(), Path.GetFileName(Port)) + ".json";
 			File.WriteAllText(Inputs, string.Empty);
 			string root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
 			ProcessStartInfo start = new ProcessStartInfo("socat", string.Format("pty,raw,echo=0,link={0} EXEC:\"python3 -u {1}/stubs/device/device.py\"", Port, root));

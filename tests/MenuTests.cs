@@ -83,11 +83,16 @@ namespace Tests
 				for (int i = 0; i < 10; i++) { names[i] = "User" + i; numbers[i] = "0215551234"; }
 				app.Link.SendWriteAddressBook(names, numbers, new byte[10]);
 				app.Settle();
+				// The panels hold what the device had, and the last choice was Write.
+				app.Get<DisplayUsers>("mDisplayUsers").LoadRTUData();
+				app.Settle();
+				typeof(MainForm).GetField("_loadRTUData", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(app.Form, false);
 				Ui.AnswerDialog("Are you sure?", "OK");
 				Command(app, IDM_FACTORYDEFAULT);
 				app.Settle();
 				ArrayList users = (ArrayList)device.State()["users"];
 				Assert.Equal("", ((Dictionary<string, object>)users[0])["name"]);
+				Assert.Equal("Add Entry", app.Get<DisplayUsers>("mDisplayUsers").GetFirstUser());
 				Assert.Null(app.Get<frmPleaseWait>("_frmPleaseWait"));
 			}
 		}

@@ -93,9 +93,13 @@ namespace VellazaSerialComms
 			CloseSerialPort(false);
 		}
 
-		/// <summary>Closes the port; with notify set (the device was removed) USBDisconnected follows.</summary>
+		/// <summary>
+		/// Closes the port. With notify set (a device was removed) only the open port's removal
+		/// counts: it is closed, and USBDisconnected follows, once its name is no longer listed.
+		/// </summary>
 		public void CloseSerialPort(bool notify)
 		{
+			if (notify && (!IsSerialPortOpen() || Array.IndexOf(SerialPort.GetPortNames(), mPortName) >= 0)) return;
 			SerialPort port;
 			lock (mLock)
 			{

@@ -14,7 +14,7 @@ import json
 import os
 import sys
 
-from protocol import Decoder, Reader, Writer, encode
+from protocol import Decoder, Reader, Writer, encode, inputs
 
 HERE = os.path.dirname(os.path.abspath(__file__))
 MODULES = []
@@ -70,6 +70,8 @@ def main():
             writer = Writer()
             handler = HANDLERS.get(command)
             error = handler(state, Reader(payload), writer) if handler else 0xFF
+            # A line 'ERR<command in hex> <error>' in the inputs file makes that command fail.
+            error = inputs().get('ERR%02X' % command, error)
             os.write(1, encode(command, bytes([error]) + bytes(writer.data)))
             print('command 0x%02x -> error %d' % (command, error), file=sys.stderr, flush=True)
             if os.environ.get('SMS_DEVICE_DUMP'):
