@@ -144,8 +144,9 @@ namespace SMSRTUConfig
             lblScaleHigh.Text = s.ScaleHigh.ToString();
             lblAlarmEnabled.LabelValue = s.Has(AnalogInputSettings.AlarmEnabled);
             lblEventAlarm.LabelValue = s.Has(AnalogInputSettings.IsAlarm);
-            cmbCondition.SelectedIndex = s.Has(AnalogInputSettings.Above) ? 0 : 1;
-            lblTrigger.Text = AnalogScaling.RawToScale(s.TriggerRaw, false, props).ToString();
+            // The list is "goes above", "goes below", then the same two as percentages of the range.
+            cmbCondition.SelectedIndex = (s.Has(AnalogInputSettings.Above) ? 0 : 1) + (s.Has(AnalogInputSettings.Percent) ? 2 : 0);
+            lblTrigger.Text = AnalogScaling.RawToScale(s.TriggerRaw, s.Has(AnalogInputSettings.Percent), props).ToString();
             lblSMSRTN.LabelValue = s.Has(AnalogInputSettings.ReturnToNormal);
             lblPerSend.LabelValue = s.Has(AnalogInputSettings.PeriodicSend);
             escSequence.Populate(s.Escalations, mAddressBook, mOverview);
@@ -169,12 +170,13 @@ namespace SMSRTUConfig
             lblPerWhenText.Visible = periodic;
             cmbPerWhen.Visible = periodic;
 
-            string units = mProps[mCurPointId].Units;
+            bool percent = cmbCondition.SelectedIndex >= 2;
+            string units = percent ? "%" : mProps[mCurPointId].Units;
             lblTriggerUnits.Text = units;
             lblTriggerUnits.Left = lblTrigger.Right + 4;
-            // For example "Pump Shed: Alarm - Tank has gone above 4 m".
-            lblExMessage.Text = string.Format("{0}: {1} - {2} has gone {3} {4} {5}", mRTUName, lblEventAlarm.Text, lblPointName.Text,
-                cmbCondition.SelectedIndex == 0 ? "above" : "below", lblTrigger.Text, units).TrimEnd();
+            // For example "Pump Shed: Alarm - Tank has gone above 4 m", or "... above 50%".
+            lblExMessage.Text = string.Format("{0}: {1} - {2} has gone {3} {4}{5}", mRTUName, lblEventAlarm.Text, lblPointName.Text,
+                cmbCondition.SelectedIndex % 2 == 0 ? "above" : "below", lblTrigger.Text, percent ? units : " " + units).TrimEnd();
         }
 
         /// <summary>Hands the point's scaling and units on to the overview, which Live Status and control programs read.</summary>
@@ -199,15 +201,16 @@ namespace SMSRTUConfig
             if (lblIsScaling.LabelValue) flags |= AnalogInputSettings.Scaled;
             if (lblAlarmEnabled.LabelValue) flags |= AnalogInputSettings.AlarmEnabled;
             if (lblEventAlarm.LabelValue) flags |= AnalogInputSettings.IsAlarm;
-            if (cmbCondition.SelectedIndex == 0) flags |= AnalogInputSettings.Above;
+            if (cmbCondition.SelectedIndex % 2 == 0) flags |= AnalogInputSettings.Above;
+            if (cmbCondition.SelectedIndex >= 2) flags |= AnalogInputSettings.Percent;
             if (lblSMSRTN.LabelValue) flags |= AnalogInputSettings.ReturnToNormal;
             if (lblPerSend.LabelValue) flags |= AnalogInputSettings.PeriodicSend;
             s.Flags = flags;
             s.ScaleLow = Int32.Parse(lblScaleLow.Text);
             s.ScaleHigh = Int32.Parse(lblScaleHigh.Text);
             UpdateProps(mCurPointId);
-            s.TriggerRaw = AnalogScaling.ScaleToRaw(Double.Parse(lblTrigger.Text), false, mProps[mCurPointId]);
-            lblTrigger.Text = AnalogScaling.RawToScale(s.TriggerRaw, false, mProps[mCurPointId]).ToString();
+            s.TriggerRaw = AnalogScaling.ScaleToRaw(Double.Parse(lblTrigger.Text), s.Has(AnalogInputSettings.Percent), mProps[mCurPointId]);
+            lblTrigger.Text = AnalogScaling.RawToScale(s.TriggerRaw, s.Has(AnalogInputSettings.Percent), mProps[mCurPointId]).ToString();
             s.PeriodicUser = (cmbPerUser.SelectedIndex > 0) ? mAddressBook.GetUserId(cmbPerUser.Text) : (byte)255;
             s.PeriodicWhen = (byte)cmbPerWhen.SelectedIndex;
             s.Escalations = escSequence.GetResult();
@@ -759,7 +762,7 @@ namespace SMSRTUConfig
             // 
             // lblTrigger
             // 
-            this.lblTrigger.Location = new System.Drawing.Point(460, 260);
+            this.lblTrigger.Location = new System.Drawing.Point(490, 260);
             this.lblTrigger.MaxLen = 7;
             this.lblTrigger.Name = "lblTrigger";
             this.lblTrigger.NumericsOnly = true;
@@ -774,10 +777,12 @@ namespace SMSRTUConfig
             this.cmbCondition.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cmbCondition.Items.AddRange(new object[] {
             "goes above",
-            "goes below"});
+            "goes below",
+            "goes above (%)",
+            "goes below (%)"});
             this.cmbCondition.Location = new System.Drawing.Point(340, 257);
             this.cmbCondition.Name = "cmbCondition";
-            this.cmbCondition.Size = new System.Drawing.Size(110, 21);
+            this.cmbCondition.Size = new System.Drawing.Size(140, 21);
             this.cmbCondition.TabIndex = 28;
             this.cmbCondition.SelectedIndexChanged += new System.EventHandler(this.Options_Changed);
             // 

@@ -137,6 +137,57 @@ namespace Tests
 		}
 
 		[Fact]
+		public void PercentTriggerIsKeptOnTheDeviceAndInTheFile()
+		{
+			string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".Q48");
+			try
+			{
+				using (Device device = new Device())
+				{
+					using (App app = new App())
+					{
+						app.Connect(device);
+						DisplayAnalogInput panel = Open(app, 0);
+						Click(panel, "lblIsScaling");
+						Edit(panel, "lblScaleHigh", "5");
+						Ui.Field<ComboBox>(panel, "cmbCondition").SelectedItem = "goes above (%)";
+						Edit(panel, "lblTrigger", "50");
+						app.Settle();
+						Dictionary<string, object> ai = Input(device, 0);
+						Assert.True((bool)ai["percent"] && (bool)ai["above"]);
+						// 50% of 0..1023 is 511.5, rounded to even; the device still holds raw counts.
+						Assert.Equal(512, ai["trigger_raw"]);
+						Assert.EndsWith("has gone above 50%", Text(panel, "lblExMessage"));
+						panel.SaveToDisk(new IniFile(path));
+					}
+					using (App app = new App())
+					{
+						app.Connect(device);
+						DisplayAnalogInput panel = app.Get<DisplayAnalogInput>("mDisplayAnalogInput");
+						panel.LoadRTUData();
+						app.Settle();
+						Open(app, 0);
+						Assert.Equal("goes above (%)", Ui.Field<ComboBox>(panel, "cmbCondition").Text);
+						Assert.Equal("50", Text(panel, "lblTrigger"));
+					}
+				}
+				using (App app = new App())
+				{
+					DisplayAnalogInput panel = app.Get<DisplayAnalogInput>("mDisplayAnalogInput");
+					panel.LoadFromDisk(new IniFile(path));
+					Open(app, 0);
+					Assert.Equal("goes above (%)", Ui.Field<ComboBox>(panel, "cmbCondition").Text);
+					Assert.Equal("50", Text(panel, "lblTrigger"));
+					Assert.Equal(512, Ui.Field<AnalogInputSettings[]>(panel, "mSettings")[0].TriggerRaw);
+				}
+			}
+			finally
+			{
+				File.Delete(path);
+			}
+		}
+
+		[Fact]
 		public void NewScalingKeepsTheTriggerInScaledUnits()
 		{
 			using (App app = new App())

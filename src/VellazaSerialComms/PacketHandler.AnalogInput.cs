@@ -13,6 +13,8 @@ namespace VellazaSerialComms
 		public const byte Above = 0x08;
 		public const byte ReturnToNormal = 0x10;
 		public const byte PeriodicSend = 0x20;
+		/// <summary>The trigger is shown and entered as a percentage of the range; it is still held in raw counts.</summary>
+		public const byte Percent = 0x40;
 
 		public byte Flags;
 		/// <summary>The scaled values at raw 0 and at raw 1023.</summary>

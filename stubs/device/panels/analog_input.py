@@ -6,7 +6,7 @@ interval, and four escalation steps (delay in seconds, user, action, output)."""
 INPUTS = 2
 STEPS = 4
 RAW_MAX = 1023
-FLAGS = ['scaled', 'alarm_enabled', 'alarm', 'above', 'return_to_normal', 'periodic']
+FLAGS = ['scaled', 'alarm_enabled', 'alarm', 'above', 'return_to_normal', 'periodic', 'percent']
 
 
 def reset(state):
