@@ -160,6 +160,7 @@ namespace SMSRTUConfig
         private void lblUnits_EditLabelValidated(string Value, object Tag)
         {
             _aoProps[mCurPointId].Units = lblUnits.Text == Constants.DefaultUnits ? string.Empty : lblUnits.Text;
+            mParentForm.ShowBalloonHelp(true);
             NameChanged();
         }
 
@@ -193,6 +194,7 @@ namespace SMSRTUConfig
         // The cache is updated even when offline, so a later SaveRTUData or SaveToDisk carries it.
         private void SettingsChanged()
         {
+            mParentForm.ShowBalloonHelp(true);
             ShowSettings();
             mOverview.SetAOScalingInfo(mCurPointId, _aoProps[mCurPointId]);
             if (mPacketHandler.IsSerialPortOpen())

@@ -121,10 +121,15 @@ namespace SMSRTUConfig
                     if (mAddressBook.IsUserLocalRTU((int)esc[i].userId))
                     {
                         esc[i].RTUDigitalOutputId = 0;
-                        // With no output chosen, the local-unit output id stays 0.
-                        if (cmb.SelectedItem != null)
+                        // With no named output chosen (nothing, or "No Outputs Configured"), the
+                        // step carries no action, as an empty step does.
+                        if (cmb.SelectedItem != null && Array.IndexOf(mIOOverview.GetOutputNames(true), cmb.SelectedItem.ToString()) >= 0)
                         {
                             esc[i].RTUDigitalOutputId = mIOOverview.GetOutputPointId(cmb.SelectedItem.ToString());
+                        }
+                        else
+                        {
+                            esc[i].RTUAction = 0;
                         }
                     }
                     else

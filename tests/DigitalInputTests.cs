@@ -67,8 +67,20 @@ namespace Tests
 				Dictionary<string, object> step = (Dictionary<string, object>)((ArrayList)di["escalation"])[0];
 				Assert.Equal(0, step["delay"]);
 				Assert.Equal(Constants.LocalRTUId, step["user"]);
-				Assert.Equal(1, step["action"]);
+				// No output is named yet, so the step switches nothing.
+				Assert.Equal(0, step["action"]);
 				Assert.False(panel.IsPulseCounter());
+
+				// With a named output chosen, the step switches it.
+				app.Form.expandos_Update("lblDO_Name2", "Pump", "");
+				Step(panel, "cmbUser1").SelectedIndex = 0;
+				Step(panel, "cmbUser1").SelectedIndex = 1;
+				Step(panel, "cmbWhen1").SelectedItem = "Immediate";
+				Step(panel, "cmbRTUPoint1").SelectedItem = "Pump";
+				app.Settle();
+				step = (Dictionary<string, object>)((ArrayList)Input(device, 0)["escalation"])[0];
+				Assert.Equal(1, step["action"]);
+				Assert.Equal(2, step["output"]);
 			}
 		}
 

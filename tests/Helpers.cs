@@ -43,7 +43,9 @@ namespace Tests
 		/// <summary>What the device holds, as it dumped it after its last request.</summary>
 		public Dictionary<string, object> State()
 		{
-			return new JavaScriptSerializer().Deserialize<Dictionary<string, object>>(File.ReadAllText(mDump));
+			// Mono now and then reads a file just replaced without its first block; a second read is whole.
+			try { return new JavaScriptSerializer().Deserialize<Dictionary<string, object>>(File.ReadAllText(mDump)); }
+			catch (ArgumentException) { return new JavaScriptSerializer().Deserialize<Dictionary<string, object>>(File.ReadAllText(mDump)); }
 		}
 
 		public void Dispose()
