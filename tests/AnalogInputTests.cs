@@ -38,6 +38,16 @@ namespace Tests
 			return Ui.Field<Control>(panel, control).Text;
 		}
 
+		/// <summary>Reads the whole analogue input configuration back from the device, as a new session does.</summary>
+		private static DisplayAnalogInput ReadBack(App app, Device device)
+		{
+			app.Connect(device);
+			DisplayAnalogInput panel = app.Get<DisplayAnalogInput>("mDisplayAnalogInput");
+			panel.LoadRTUData();
+			app.Settle();
+			return Open(app, 0);
+		}
+
 		private static Dictionary<string, object> Input(Device device, int point)
 		{
 			return (Dictionary<string, object>)((ArrayList)device.State()["ai"])[point];
@@ -118,11 +128,7 @@ namespace Tests
 
 				using (App app = new App())
 				{
-					app.Connect(device);
-					DisplayAnalogInput panel = app.Get<DisplayAnalogInput>("mDisplayAnalogInput");
-					panel.LoadRTUData();
-					app.Settle();
-					Open(app, 0);
+					DisplayAnalogInput panel = ReadBack(app, device);
 					Assert.Equal("Tank", Text(panel, "lblPointName"));
 					Assert.Equal("m", Text(panel, "lblUnits"));
 					Assert.Equal("4", Text(panel, "lblTrigger"));
@@ -162,11 +168,7 @@ namespace Tests
 					}
 					using (App app = new App())
 					{
-						app.Connect(device);
-						DisplayAnalogInput panel = app.Get<DisplayAnalogInput>("mDisplayAnalogInput");
-						panel.LoadRTUData();
-						app.Settle();
-						Open(app, 0);
+						DisplayAnalogInput panel = ReadBack(app, device);
 						Assert.Equal("goes above (%)", Ui.Field<ComboBox>(panel, "cmbCondition").Text);
 						Assert.Equal("50", Text(panel, "lblTrigger"));
 					}
