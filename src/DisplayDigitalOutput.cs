@@ -221,7 +221,8 @@ namespace SMSRTUConfig
 
         private void lblControlProperties_Click(object sender, EventArgs e)
         {
-            byte controlByte = 0;
+            // Only the confirmation bit changes; the other bits of the point's options are kept.
+            byte controlByte = (byte)(_doControlOptions[mCurPointId] & ~0x02);
 
             if (lblSendSMSConf.LabelValue)
                 controlByte |= 0x02;

@@ -214,8 +214,8 @@ namespace SMSRTUConfig
         }
 
         /// <summary>
-        /// MainForm calls this after its Write sequence, so the settings read from the file are
-        /// sent here when online.
+        /// MainForm calls this before its Write sequence, which sends the settings read from the
+        /// file when online.
         /// </summary>
         public void LoadFromDisk(IniFile loadFile)
         {
@@ -225,10 +225,6 @@ namespace SMSRTUConfig
                 loadFile.IniReadValue(Category, "Timeout", "False") == "True",
                 ushort.Parse(loadFile.IniReadValue(Category, "TimeoutPeriod", "120")),
                 byte.Parse(loadFile.IniReadValue(Category, "TimeoutOutput", NoOutput.ToString())));
-            if (mPacketHandler.IsSerialPortOpen())
-            {
-                SendSettings();
-            }
         }
 
         public Control GetP2PModeEnabledCtrl()

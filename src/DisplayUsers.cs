@@ -988,12 +988,14 @@ namespace SMSRTUConfig
 		}
 		/// <summary>
 		/// Id 255 is the "no user" value returned by GetUserId; a hidden slot also reads as
-		/// unknown.
+		/// unknown. Id 10, the local unit, gives LocalRTUName.
 		/// </summary>
 		public string GetUserName(int Id)
 		{
 			if (Id == 255)
 				return "[Unknown User]";
+			if (IsUserLocalRTU(Id))
+				return LocalRTUName;
 
 			if( Users_Name[Id].Visible )
 				return Users_Name[Id].Text;
@@ -1353,10 +1355,10 @@ namespace SMSRTUConfig
 
         public void LoadFromDisk(VellazaSerialComms.INI.IniFile loadFile)
 		{
-			// Handlers are attached before loading, so every field set below can trigger a write
-			// to the unit when the port is open.
-			if (_isSubscribeFromWriteCommand == false)
-			    TurnOnQ48Write();
+			// Handlers are detached while loading, as in LoadRTUData, so clearing and filling the
+			// rows does not send a partial address book to the unit; they are attached again after.
+			if (_isSubscribeFromWriteCommand == true)
+			    TurnOffQ48Write();
             ClearAddressBook();
 			double fwVersion = mParentForm.GetFirmwareVersion();
             if (fwVersion == 0.0)
@@ -1370,6 +1372,14 @@ namespace SMSRTUConfig
 				string TempEntry = loadFile.IniReadValue(Category, x.ToString(), "Add Entry");
 
                 string[] EntryParts = TempEntry.Split(new char[] { ',' });
+                // A name may hold commas; the four fields after it never do.
+                if (EntryParts.Length > 5)
+                {
+                    string[] NameParts = new string[5];
+                    NameParts[0] = string.Join(",", EntryParts, 0, EntryParts.Length - 4);
+                    Array.Copy(EntryParts, EntryParts.Length - 4, NameParts, 1, 4);
+                    EntryParts = NameParts;
+                }
                 cellNumber = "";
                 Users_Name[x].Text = EntryParts[0];
 				if (Users_Name[x].Text != "Add Entry")
@@ -1432,11 +1442,13 @@ namespace SMSRTUConfig
 			}
 			SortPhoneBook();
 			ShowAddUser();
+			TurnOnQ48Write();
 		}
         /// <summary>
         /// A stored number that fails every pattern but starts with a nonzero digit is tried again
         /// with "+" in front; if that still fails, the stored number is kept. An empty number, or
-        /// one that starts with '+' or '0', is returned unchanged even when it is invalid.
+        /// one that starts with '+', '0' or another non-digit, is returned unchanged even when it
+        /// is invalid.
         /// </summary>
         private string CorrectPhoneNumber(string phoneNumber)
         {
@@ -1446,8 +1458,7 @@ namespace SMSRTUConfig
                 return newPN;
             if (phoneNumber[0] != '+')
             {
-                // int.Parse throws on a first character that is not a digit.
-                if (int.Parse(phoneNumber[0].ToString()) > 0)
+                if (phoneNumber[0] >= '1' && phoneNumber[0] <= '9')
                 {
                     newPN = "+" + phoneNumber;
                     if (IsValidPhoneNumber(newPN, out msg) == false)

@@ -132,9 +132,15 @@ namespace SMSRTUConfig
                             esc[i].RTUAction = 0;
                         }
                     }
-                    else
+                    else if (cmb.SelectedIndex >= 0)
                     {
                         esc[i].RTUDigitalOutputId = (byte)cmb.SelectedIndex;
+                    }
+                    else
+                    {
+                        // No output chosen: the step carries no action, as for the local unit.
+                        esc[i].RTUDigitalOutputId = 0;
+                        esc[i].RTUAction = 0;
                     }
                 }
             }

@@ -2220,6 +2220,7 @@ namespace SMSRTUConfig
 			RegistryKey HKeyLocalMachine = Registry.CurrentUser;
 			RegistryKey CompanyKey = HKeyLocalMachine.CreateSubKey(@"Software\VellaZa\SMSRTU");
 			object TheValue = CompanyKey.GetValue(sKey);
+			CompanyKey.Close();
 			if (TheValue != null) return TheValue.ToString();
 			return string.Empty;
 		}
@@ -2233,6 +2234,7 @@ namespace SMSRTUConfig
 			RegistryKey HKeyLocalMachine = Registry.CurrentUser;
 			RegistryKey CompanyKey = HKeyLocalMachine.CreateSubKey(@"Software\VellaZa\SMSRTU");
 			object TheValue = CompanyKey.GetValue(sKey);
+			CompanyKey.Close();
 			if (TheValue != null)
 			{
 				int intValue = 0;
@@ -2250,6 +2252,7 @@ namespace SMSRTUConfig
 			RegistryKey HKeyLocalMachine = Registry.CurrentUser;
 			RegistryKey CompanyKey = HKeyLocalMachine.CreateSubKey(@"Software\VellaZa\SMSRTU");
 			CompanyKey.SetValue(sKey, sValue);
+			CompanyKey.Close();
 		}
 
 		public bool LogDiagnostics
@@ -2374,6 +2377,7 @@ namespace SMSRTUConfig
 			mDisplayAnalogInput.LoadFromDisk(FileObject);
 			mDisplayAnalogOutput.LoadFromDisk(FileObject);
             mDisplayControlPrograms.LoadFromDisk(FileObject);
+			mDisplayP2P.LoadFromDisk(FileObject);
             if (ModuleIsOnline())
             {
                 _loadRTUData = false;
@@ -2381,11 +2385,10 @@ namespace SMSRTUConfig
                 _tmrLoadData.Start();
                 _frmPleaseWait = new HelperModules.frmPleaseWait();
                 _frmPleaseWait.SetLoading(_loadRTUData);
-                // This blocks until the write sequence ends. The P2P settings from the file are
-                // therefore applied only after that pass has finished, not written during it.
+                // This blocks until the write sequence ends. The P2P settings from the file go to
+                // the device in that pass, after the address book they depend on.
                 _frmPleaseWait.ShowDialog();
             }
-			mDisplayP2P.LoadFromDisk(FileObject);
             
 		}
 
@@ -2483,9 +2486,13 @@ namespace SMSRTUConfig
                 TimerLoadOff();
                 _connTestState = eConnTest.Found;
                 OpenPort();
-                mPacketHandler.SendWorkshopFactoryDefaults(PacketHandler.eApplicationType.Programming);
-                _loadRTUData = true;
-                this._loadState = eLoadState.System;
+                // A port that does not reopen leaves the tool offline and searching again.
+                if (ModuleIsOnline())
+                {
+                    mPacketHandler.SendWorkshopFactoryDefaults(PacketHandler.eApplicationType.Programming);
+                    _loadRTUData = true;
+                    this._loadState = eLoadState.System;
+                }
                 TimerLoadOn();
             }
             // This runs on success too. Once a flash has finished, the next tick resumes normal

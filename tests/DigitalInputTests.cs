@@ -81,6 +81,26 @@ namespace Tests
 				step = (Dictionary<string, object>)((ArrayList)Input(device, 0)["escalation"])[0];
 				Assert.Equal(1, step["action"]);
 				Assert.Equal(2, step["output"]);
+
+				// Another device with no output chosen: that step switches nothing, and shows again.
+				DisplayUsers users = app.Get<DisplayUsers>("mDisplayUsers");
+				using (UsersTests.Show(users))
+				{
+					Assert.True(UsersTests.Edit(Ui.Field<EditLabel[]>(users, "Users_Name")[0], "Barn"));
+					Assert.True(UsersTests.Edit(Ui.Field<EditLabel[]>(users, "Users_Cell")[0], "021 555 1234"));
+					Ui.Field<ComboBox[]>(users, "Users_DeviceType")[0].SelectedIndex = 1;
+					panel = Open(app, 0);
+					Step(panel, "cmbUser2").SelectedItem = "Barn";
+					Step(panel, "cmbWhen2").SelectedItem = "Immediate";
+					app.Settle();
+					step = (Dictionary<string, object>)((ArrayList)Input(device, 0)["escalation"])[1];
+					Assert.Equal(0, step["user"]);
+					Assert.Equal(0, step["action"]);
+					Assert.Equal(0, step["output"]);
+					Open(app, 1);
+					panel = Open(app, 0);
+					Assert.Equal("Barn", Step(panel, "cmbUser2").SelectedItem);
+				}
 			}
 		}
 

@@ -47,6 +47,8 @@ namespace Tests
 				using (App app = new App())
 				{
 					app.Connect(device);
+					app.Link.SendWriteDigitalControlOptions(1, 0x05);
+					app.Settle();
 					Panel(app).LoadRTUData();
 					app.Settle();
 					Assert.Equal("Busy", app.Get<object>("_loadState").ToString());
@@ -54,6 +56,10 @@ namespace Tests
 					Assert.True(Confirmation(app).LabelValue);
 					Open(app, 1);
 					Assert.False(Confirmation(app).LabelValue);
+					// The confirmation changes only its own bit of the options the device holds.
+					Ui.Call(Confirmation(app), "OnClick", EventArgs.Empty);
+					app.Settle();
+					Assert.Equal(0x07, ((ArrayList)device.State()["do_options"])[1]);
 				}
 			}
 		}

@@ -144,30 +144,47 @@ namespace Tests
 		[Fact]
 		public void LoadedFileIsSentWhenOnline()
 		{
-			string path = Path.GetTempFileName();
-			using (App app = new App())
-			{
-				app.Form.expandos_Update("lblDO_Name5", "Fan", "");
-				Open(app);
-				Click(app, "lblP2PMode");
-				Click(app, "lblTimeout");
-				Combo(app, "cmbTimeoutOutput").SelectedItem = "Fan";
-				Panel(app).SaveToDisk(new IniFile(path));
-			}
+			// Kept afterwards: the program remembers it as the folder its dialogs open next.
+			string folder = Path.Combine(Path.GetTempPath(), "q48-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			string path = Path.Combine(folder, "p2p.Q48");
 			using (Device device = new Device())
-			using (App app = new App())
 			{
-				app.Connect(device);
-				AddP2PEntry(app);
-				app.Form.expandos_Update("lblDO_Name5", "Fan", "");
-				Panel(app).LoadFromDisk(new IniFile(path));
-				app.Settle();
-				Assert.Equal(true, Held(device)["enabled"]);
-				Assert.Equal(true, Held(device)["timeout"]);
-				Assert.Equal(5, Held(device)["timeout_output"]);
-				Assert.Equal("Fan", Combo(app, "cmbTimeoutOutput").SelectedItem);
+				using (App app = new App())
+				{
+					app.Form.WriteRegistry("LastConfigFolder", folder);
+					app.Form.expandos_Update("lblDO_Name5", "Fan", "");
+					Open(app);
+					Click(app, "lblTimeout");
+					Combo(app, "cmbTimeoutOutput").SelectedItem = "Fan";
+					Ui.AnswerFileDialog("Save Configuration File", path);
+					app.Form.ButtonSave();
+					// The device meanwhile works point-to-point.
+					app.Connect(device);
+					AddP2PEntry(app);
+					app.Link.SendWriteP2P(true, false, 60, false, 120, 255);
+					app.Settle();
+				}
+				using (App app = new App())
+				using (Dialogs dialogs = new Dialogs())
+				{
+					app.Connect(device);
+					// Read in as MainForm does once the device is found.
+					Ui.Call(app.Form, "TimerLoadOn");
+					Assert.True(Ui.WaitFor(() => !app.Get<Timer>("_tmrLoadData").Enabled, 20000));
+					Assert.True(Flag(app, "lblP2PMode").LabelValue);
+					// The file has P2P mode off and no SMSC-P2P entry: the device takes both, and
+					// refuses nothing on the way.
+					Ui.AnswerFileDialog("Select a Configuration File", path);
+					app.Form.ButtonLoad();
+					app.Settle();
+					Assert.Empty(dialogs.Texts);
+					Assert.Equal(false, Held(device)["enabled"]);
+					Assert.Equal(true, Held(device)["timeout"]);
+					Assert.Equal(5, Held(device)["timeout_output"]);
+					Assert.Equal("Fan", Combo(app, "cmbTimeoutOutput").SelectedItem);
+				}
 			}
-			File.Delete(path);
 		}
 	}
 }

@@ -78,7 +78,7 @@ namespace Tests
 		}
 
 		// Visible only counts on a shown form; MainForm itself is not shown as its Load scans the ports.
-		private static Form Show(Control panel)
+		internal static Form Show(Control panel)
 		{
 			Form host = new Form();
 			host.Controls.Add(panel);
@@ -113,6 +113,7 @@ namespace Tests
 					Assert.Equal("Anna", users.GetFirstUser());
 					Assert.Equal("0215551234", users.GetCellLabel().Text);
 					Assert.Equal(0, users.GetUserId("Zed"));
+					Assert.Equal(users.LocalRTUName, users.GetUserName(users.GetUserId(users.LocalRTUName)));
 					Assert.Equal("", Row<EditLabel>(users, "Users_Cell", 2).Text);
 				}
 			}
@@ -282,20 +283,31 @@ namespace Tests
 		public void AFileKeepsUnmatchedAndEmptyNumbers()
 		{
 			string path = System.IO.Path.GetTempFileName();
-			System.IO.File.WriteAllText(path, "[Users]\n0=Ann,12345,False,0,False\n1=Bob,,False,0,False\n2=Cy,021 555 1234,False,0,False\n");
+			System.IO.File.WriteAllText(path, "[Users]\n0=Ann,12345,False,0,False\n1=Bob,,False,0,False\n2=Cy,021 555 1234,False,1,False\n" +
+				"3=Smith, J,0215551234,True,0,True\n4=Dee,(09) 555 1234,False,0,False\n");
 			using (Device device = new Device())
 			using (App app = new App())
 			using (Dialogs dialogs = new Dialogs())
 			{
 				DisplayUsers users = Start(app, device);
+				int writes = 0;
+				app.Link.PacketApplicationWriteAddressBook += error => writes++;
 				// As ButtonLoad does online: the file into the panel, then the panel to the device.
 				users.LoadFromDisk(new VellazaSerialComms.INI.IniFile(path));
+				app.Settle();
+				Assert.Equal(0, writes);
 				users.SaveRTUData();
 				app.Settle();
 				Assert.Equal("12345", Row<EditLabel>(users, "Users_Cell", 0).Text);
 				Assert.Equal("", Row<EditLabel>(users, "Users_Cell", 1).Text);
 				Assert.Equal("021 555 1234", Row<EditLabel>(users, "Users_Cell", 2).Text);
 				Assert.Equal("12345", Held(device, 0)["number"]);
+				Assert.Equal(2, Held(device, 2)["flags"]);
+				// A comma in a name, and a number that does not start with a digit.
+				Assert.Equal("Smith, J", Held(device, 3)["name"]);
+				Assert.Equal("0215551234", Held(device, 3)["number"]);
+				Assert.Equal(1 | 8, Held(device, 3)["flags"]);
+				Assert.Equal("(09) 555 1234", Held(device, 4)["number"]);
 			}
 			System.IO.File.Delete(path);
 		}

@@ -228,6 +228,7 @@ namespace SMSRTUConfig.ControlProgram
             // Clears the connection and any running animation, returning the box to an unused
             // placeholder.
             _connectedElement = null;
+            plElastic.Visible = false;
             Ghost = true;
             Layout();
         }
@@ -357,18 +358,17 @@ namespace SMSRTUConfig.ControlProgram
         // --------------------------------------------------------------------
         public bool SetConnectorMode(bool turnOn, Element elConnection)
         {
-            // The connection and layout are updated before the state check, so they change even
-            // when the call returns false.
+            // A connect request is refused while another animation runs, before the connection
+            // and layout change.
+            if (turnOn && _animState != eAnimState.NONE)
+            {
+                return false;
+            }
             _connectedElement = elConnection;
             Layout();
 
             if (turnOn)
             {
-                if (_animState != eAnimState.NONE)
-                {
-                    return false;
-                }
-
                 rectOutConnector.Style = "ConnectorGlow";
                 _animState = eAnimState.CONNECT;
 

@@ -305,16 +305,15 @@ namespace SMSRTUConfig.ControlProgram
 
 		public bool SetConnectorMode(bool turnOn, Element elConnection)
 		{
+			// A connect request is refused while another animation runs, before the connection
+			// and layout change.
+			if (turnOn && _animState != eAnimState.NONE)
+				return false;
 			_connectedElement = elConnection; 
 			this.Layout();
 
 			if (turnOn)
 			{
-				// State is checked only after the connection and layout are already updated, so a
-				// refused request still changes _connectedElement.
-				if (_animState != eAnimState.NONE)
-					return false;
-
 				rectOutConnector.Style = "ConnectorGlow";
 				_animState = eAnimState.CONNECT;
 				plElastic.Visible = true;
@@ -484,6 +483,7 @@ namespace SMSRTUConfig.ControlProgram
 				{
 					SetText(_savedText);
 				}
+				frmEditCondition.Dispose();
 				return;
 			}
 
@@ -495,6 +495,7 @@ namespace SMSRTUConfig.ControlProgram
 			{
 				frmEditResult.GetResult(out _savedResult, out _savedFlags);
 			}
+			frmEditResult.Dispose();
 			// Applied on Cancel too; the saved outcome is unchanged then, so the text is simply
 			// rebuilt.
 			SetText(ResultToText());

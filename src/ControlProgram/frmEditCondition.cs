@@ -493,7 +493,7 @@ namespace SMSRTUConfig.ControlProgram
                     Int32.TryParse(txtAnalogRange2.Text, out _userSelections.AnCond2);
                     break;
                 case eState.STATE_ANL_2PCT:
-                    _result = lblResult.Text + " " + txtAnalogRange1.Text + " and " + txtAnalogRange2.Text + "%";
+                    _result = lblResult.Text + " " + txtAnalogRange1.Text + "% and " + txtAnalogRange2.Text + "%";
                     Int32.TryParse(txtAnalogRange1.Text, out _userSelections.AnCond1);
                     Int32.TryParse(txtAnalogRange2.Text, out _userSelections.AnCond2);
                     break;
@@ -750,8 +750,10 @@ namespace SMSRTUConfig.ControlProgram
 
         private void cbSelection_SelectedIndexChanged(object sender, EventArgs e)
         {
-            // Clearing and refilling the item list can raise this event with no selection; the
-            // current state decides what the pick means.
+            // Clearing and refilling the item list raises this event with no selection, which is
+            // no pick; otherwise the current state decides what the pick means.
+            if (cbSelection.SelectedIndex < 0)
+                return;
             string selectedValue = cbSelection.Items[cbSelection.SelectedIndex].ToString();
             IOPoint point = null;
             eState selectedState = eState.STATE_ANL_1;

@@ -112,6 +112,7 @@ namespace SMSRTUConfig.HelperModules
         /// the unchanged-state check.
         /// </summary>
         private AlarmStatus.STATE _oldState = AlarmStatus.STATE.Invalid;
+        private bool _oldCritical = false;
         #endregion
 
 
@@ -134,12 +135,11 @@ namespace SMSRTUConfig.HelperModules
     public void SetState(STATE newState, bool fCritical)
       {
       // only set if changed
-      if (newState == _oldState)
+      if (newState == _oldState && fCritical == _oldCritical)
         return;
 
-      // Only the state is remembered, not fCritical. Calling again with the same state but
-      // different criticality leaves the old icon set showing.
       _oldState = newState;
+      _oldCritical = fCritical;
       // Critical alarms use the second half of the image list, so 8 is the size of one icon set.
       // For example, Esc2 is index 3 normally and 3 + 8 = 11 when critical.
       int nOff = fCritical ? 8 : 0;

@@ -119,6 +119,7 @@ namespace SMSRTUConfig.HelperModules
 				// calculate the width based on fontsize etc
 				Graphics g = this.CreateGraphics();
 				SizeF size = g.MeasureString( "O", txtEdit.Font );
+				g.Dispose();
 				// Width is MaxLen times the width of an "O" in the edit font, e.g. 16 chars at 9
 				// pixels gives 144, capped at 400.
 				_editWidth = value * (int)size.Width;
@@ -298,6 +299,10 @@ namespace SMSRTUConfig.HelperModules
 				
 				if( bValidateCancelled == false )
 				{
+					// make sure the control doesn't go over the edit again! Set before hiding
+					// the text box, whose Leave would otherwise end the edit a second time.
+					_ignoreLeave = true;
+
 					lblStatic.Text = txtEdit.Text;
 					txtEdit.Visible = false;
 					lblStatic.Visible = true;
@@ -305,9 +310,6 @@ namespace SMSRTUConfig.HelperModules
 
 					// notify that the edit process has completed
 					if( EditLabelValidated != null ) EditLabelValidated( txtEdit.Text, this.Tag );
-
-					// make sure the control doesn't go over the edit again!
-					_ignoreLeave = true;
 
 					return true;
 				}

@@ -12,21 +12,21 @@ namespace SMSRTUConfig.HelperModules
 		private Regex _reg;
 		private Match _match;
 		//NZ +64 and AU +61
-		private string _intlPatternLL_NZ = @"^\+(?<IntlCode>\d{2}\s*)(?<AreaCode>[1-9]\s*)(?<TelNumber>\d{3}\s*\d{4,5})";
-		private string _natlPatternLL_NZ = @"^(?<AreaCode>[0][1-9]\s*)(?<TelNumber>\d{3}\s*\d{4,5})";
+		private string _intlPatternLL_NZ = @"^\+(?<IntlCode>\d{2}\s*)(?<AreaCode>[1-9]\s*)(?<TelNumber>\d{3}\s*\d{4,5})$";
+		private string _natlPatternLL_NZ = @"^(?<AreaCode>[0][1-9]\s*)(?<TelNumber>\d{3}\s*\d{4,5})$";
 
-		private string _intlPatternMN_NZ = @"^\+(?<IntlCode>\d{2}\s*)(?<MobileNetwork>[1-9]\d{1}\s*)(?<TelNumber>\d{3}\s*\d{4,5})";
-		private string _natlPatternMN_NZ = @"^(?<MobileNetwork>[0]\d{2}\s*)(?<TelNumber>\d{3}\s*\d{4,5})";
+		private string _intlPatternMN_NZ = @"^\+(?<IntlCode>\d{2}\s*)(?<MobileNetwork>[1-9]\d{1}\s*)(?<TelNumber>\d{3}\s*\d{4,5})$";
+		private string _natlPatternMN_NZ = @"^(?<MobileNetwork>[0]\d{2}\s*)(?<TelNumber>\d{3}\s*\d{4,5})$";
 		
-		private string _intlPatternLL_AU = @"^\+(?<IntlCode>\d{2}\s*)(?<AreaCode>[1-9]\s*)(?<TelNumber>\d{4}\s*\d{4})";
-		private string _natlPatternLL_AU = @"^(?<AreaCode>[0][1-9]\s*)(?<TelNumber>\d{4}\s*\d{4})";
+		private string _intlPatternLL_AU = @"^\+(?<IntlCode>\d{2}\s*)(?<AreaCode>[1-9]\s*)(?<TelNumber>\d{4}\s*\d{4})$";
+		private string _natlPatternLL_AU = @"^(?<AreaCode>[0][1-9]\s*)(?<TelNumber>\d{4}\s*\d{4})$";
 
 		/// <summary>
 		/// The country code is any two digits, so these patterns do not tell +64 from +61 by
 		/// themselves.
 		/// </summary>
-		private string _intlPatternMN_AU = @"^\+(?<IntlCode>\d{2}\s*)(?<MobileNetwork>[1-9]\d{2}\s*[0-9])(?<TelNumber>\d{1,2}\s*\d{1,4})";
-		private string _natlPatternMN_AU = @"^(?<MobileNetwork>[0]\d{3}\s*\d{1})(?<TelNumber>\d{2}\s*\d{1,4})";
+		private string _intlPatternMN_AU = @"^\+(?<IntlCode>\d{2}\s*)(?<MobileNetwork>[1-9]\d{2}\s*[0-9])(?<TelNumber>\d{1,2}\s*\d{1,4})$";
+		private string _natlPatternMN_AU = @"^(?<MobileNetwork>[0]\d{3}\s*\d{1})(?<TelNumber>\d{2}\s*\d{1,4})$";
 
 		public enum PhoneNumberFormat
 		{
