@@ -81,6 +81,19 @@ namespace Tests
 			typeof(MainForm).GetField("mCommPort", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Form, device.Port);
 		}
 
+		/// <summary>Linked to a device holding ten address-book entries, which the panels hold too; the last choice was Write.</summary>
+		public void ConnectWithTenUsersAfterWrite(Device device)
+		{
+			Connect(device);
+			string[] names = new string[10], numbers = new string[10];
+			for (int i = 0; i < 10; i++) { names[i] = "User" + i; numbers[i] = "0215551234"; }
+			Link.SendWriteAddressBook(names, numbers, new byte[10]);
+			Settle();
+			Get<DisplayUsers>("mDisplayUsers").LoadRTUData();
+			Settle();
+			typeof(MainForm).GetField("_loadRTUData", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Form, false);
+		}
+
 		/// <summary>Pumps until the link has no request waiting.</summary>
 		public void Settle()
 		{

@@ -78,15 +78,7 @@ namespace Tests
 			using (App app = new App())
 			{
 				app.Form.Show();
-				app.Connect(device);
-				string[] names = new string[10], numbers = new string[10];
-				for (int i = 0; i < 10; i++) { names[i] = "User" + i; numbers[i] = "0215551234"; }
-				app.Link.SendWriteAddressBook(names, numbers, new byte[10]);
-				app.Settle();
-				// The panels hold what the device had, and the last choice was Write.
-				app.Get<DisplayUsers>("mDisplayUsers").LoadRTUData();
-				app.Settle();
-				typeof(MainForm).GetField("_loadRTUData", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(app.Form, false);
+				app.ConnectWithTenUsersAfterWrite(device);
 				Ui.AnswerDialog("Are you sure?", "OK");
 				Command(app, IDM_FACTORYDEFAULT);
 				app.Settle();
