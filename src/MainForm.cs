@@ -550,8 +550,8 @@ namespace SMSRTUConfig
                             // The balloon is a child control of this form and would otherwise sit
                             // over the modal prompt.
                             mBalloon.Hide(); // Hide it as the message needs to show now
-                            Infobox.InfoBox New = new Infobox.InfoBox("SMS Messenger detected", "Would you like to read the configuration from the device or write the configuration to the device?", Infobox.InfoBox.IconType.ICON_QUESTION, "Read", "Write", "Cancel");
-                            DialogResult Result = New.ShowDialog();
+                            Infobox.InfoBox ReadWritePrompt = new Infobox.InfoBox("SMS Messenger detected", "Would you like to read the configuration from the device or write the configuration to the device?", Infobox.InfoBox.IconType.ICON_QUESTION, "Read", "Write", "Cancel");
+                            DialogResult Result = ReadWritePrompt.ShowDialog();
                             _connTestState = eConnTest.Found;
                             UseWaitCursor = false;
                             // OK means Read: pull the configuration from the device into the
@@ -952,8 +952,8 @@ namespace SMSRTUConfig
             UpdateConnectionMode(false);
             ClosePleaseWaitWindow();
             _connTestState = eConnTest.Found;
-            Infobox.InfoBox New = new Infobox.InfoBox("SMS Messenger disconnected", "You are now working offline. Changes can still be made and saved to disk.");
-            New.ShowDialog();
+            Infobox.InfoBox OfflineNotice = new Infobox.InfoBox("SMS Messenger disconnected", "You are now working offline. Changes can still be made and saved to disk.");
+            OfflineNotice.ShowDialog();
             _connTestState = eConnTest.Idle;
         }
         // MCC9 Code START
@@ -964,8 +964,8 @@ namespace SMSRTUConfig
             UpdateConnectionMode(false);
             ClosePleaseWaitWindow();
             _connTestState = eConnTest.Found;
-            Infobox.InfoBox New = new Infobox.InfoBox("SMS Messenger disconnected", "You are now working offline. Changes can still be made and saved to disk.");
-            New.ShowDialog();
+            Infobox.InfoBox OfflineNotice = new Infobox.InfoBox("SMS Messenger disconnected", "You are now working offline. Changes can still be made and saved to disk.");
+            OfflineNotice.ShowDialog();
             _connTestState = eConnTest.Idle;
         }
 
@@ -2530,8 +2530,8 @@ namespace SMSRTUConfig
             OpenPort();
             if (!ModuleIsOnline())
             {
-                Infobox.InfoBox New = new Infobox.InfoBox("Factory Default Error", "The SMS Controller is offline. Check that it is powered and connected via USB.", Infobox.InfoBox.IconType.ICON_EXCLAMATION);
-                New.ShowDialog();
+                Infobox.InfoBox OfflineError = new Infobox.InfoBox("Factory Default Error", "The SMS Controller is offline. Check that it is powered and connected via USB.", Infobox.InfoBox.IconType.ICON_EXCLAMATION);
+                OfflineError.ShowDialog();
                 TimerLoadOn();
                 res = false;
                 return res;
@@ -2589,13 +2589,13 @@ namespace SMSRTUConfig
         {
             if (!ModuleIsOnline())
             {
-                Infobox.InfoBox New = new Infobox.InfoBox("Factory Default Error", "The SMS Controller is offline. Check that it is powered and connected via USB.", Infobox.InfoBox.IconType.ICON_EXCLAMATION);
-                New.ShowDialog();
+                Infobox.InfoBox OfflineError = new Infobox.InfoBox("Factory Default Error", "The SMS Controller is offline. Check that it is powered and connected via USB.", Infobox.InfoBox.IconType.ICON_EXCLAMATION);
+                OfflineError.ShowDialog();
                 return;
             }
 
-            Infobox.InfoBox New2 = new Infobox.InfoBox("Are you sure?", "Factory Defaults will clear all of the settings on the SMS Controller.", Infobox.InfoBox.IconType.ICON_QUESTION);
-            if (New2.ShowDialog() == DialogResult.OK)
+            Infobox.InfoBox Confirmation = new Infobox.InfoBox("Are you sure?", "Factory Defaults will clear all of the settings on the SMS Controller.", Infobox.InfoBox.IconType.ICON_QUESTION);
+            if (Confirmation.ShowDialog() == DialogResult.OK)
             {
                 mPacketHandler.SendUserFactoryDefaults();
                 _loadRTUData = true;
