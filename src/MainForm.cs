@@ -992,15 +992,15 @@ namespace SMSRTUConfig
 
             // A device still carrying the default name gets no suffix. For example, a device named
             // "Pump Shed" shows as "Live Status - Pump Shed".
-            string RTUName = mDisplaySystem.GetRTUName() == "My SMS Messenger" ? "" : " - " + mDisplaySystem.GetRTUName();
+            string RTUNameSuffix = mDisplaySystem.GetRTUName() == "My SMS Messenger" ? "" : " - " + mDisplaySystem.GetRTUName();
             tiOverview.Text = mDisplayOverview.PanelName();
             if (mCurrentPanel == PanelNames.Overview)
             {
-                panelHeading.Text = mDisplayOverview.PanelName() + RTUName;
+                panelHeading.Text = mDisplayOverview.PanelName() + RTUNameSuffix;
             }
             else if (mCurrentPanel == PanelNames.System)
             {
-                panelHeading.Text = mDisplaySystem.PanelName() + RTUName;
+                panelHeading.Text = mDisplaySystem.PanelName() + RTUNameSuffix;
             }
             mDisplaySystem.SetOnlineState(ModuleIsOnline());
         }
@@ -1023,18 +1023,18 @@ namespace SMSRTUConfig
 			thePanel.SendToBack();
 			// Reflection to call LoadRTUData or SaveRTUData
 			Type PanelType = thePanel.GetType();
-			System.Reflection.MethodInfo MethodLoad = null;
+			System.Reflection.MethodInfo DataMethod = null;
 			if (_loadRTUData)
 			{
-				MethodLoad = PanelType.GetMethod("LoadRTUData");
+				DataMethod = PanelType.GetMethod("LoadRTUData");
 			}
 			else
 			{
-				MethodLoad = PanelType.GetMethod("SaveRTUData");
+				DataMethod = PanelType.GetMethod("SaveRTUData");
 			}
-			if (MethodLoad != null)
+			if (DataMethod != null)
 			{
-				MethodLoad.Invoke(thePanel, null);
+				DataMethod.Invoke(thePanel, null);
 			}
 
 		}
@@ -1243,14 +1243,14 @@ namespace SMSRTUConfig
 		{
 			unBoldifyItems();
 			XPExplorerBar.Expando TheExpando = null;
-			string Name = string.Empty;
+			string Kind = string.Empty;
 			switch (newPanel)
 			{
-				case PanelNames.DigitalInput: TheExpando = expandoDI; Name = "DI"; break;
-				case PanelNames.DigitalOutput: TheExpando = expandoDO; Name = "DO"; break;
-				case PanelNames.AnalogInput: TheExpando = expandoAI; Name = "AI"; break;
-				case PanelNames.AnalogOutput: TheExpando = expandoAO; Name = "AO"; break;
-				case PanelNames.Control: TheExpando = expandoControlPrograms; Name = "CP"; break;
+				case PanelNames.DigitalInput: TheExpando = expandoDI; Kind = "DI"; break;
+				case PanelNames.DigitalOutput: TheExpando = expandoDO; Kind = "DO"; break;
+				case PanelNames.AnalogInput: TheExpando = expandoAI; Kind = "AI"; break;
+				case PanelNames.AnalogOutput: TheExpando = expandoAO; Kind = "AO"; break;
+				case PanelNames.Control: TheExpando = expandoControlPrograms; Kind = "CP"; break;
 				default: return;
 			}
 			// Expand the appropriate expando
@@ -1258,7 +1258,7 @@ namespace SMSRTUConfig
 			{
 				TheExpando.Collapsed = false;
 				// Find the appropriate taskpanel and bold it - this just looks for a target format
-				string strName = string.Format("lbl{0}_Name{1}", Name, pointNo);
+				string strName = string.Format("lbl{0}_Name{1}", Kind, pointNo);
 				XPExplorerBar.TaskItem ti = expandos_GetTaskItem(TheExpando, strName);
 				if (ti != null) ti.Font = new System.Drawing.Font("Tahoma", 8.25F, System.Drawing.FontStyle.Bold);
 				ShowPanel(newPanel, pointName, pointNo, labelEdit);
@@ -1931,10 +1931,10 @@ namespace SMSRTUConfig
 						"\n• Device Action - if the address book entry refers to a device then an output on that device can be triggered.";
 					// This anchor is moved 100 px right and 50 px up from the control's
 					// bottom-left corner, because the escalation text needs a larger balloon.
-					Point pt1 = ControlToClientPoint(mDisplayDigitalInput.BHGetSeq());
-					pt1.X += 100;
-					pt1.Y -= 50;
-					mBalloon.Show(pt1, 450, 200);
+					Point pt = ControlToClientPoint(mDisplayDigitalInput.BHGetSeq());
+					pt.X += 100;
+					pt.Y -= 50;
+					mBalloon.Show(pt, 450, 200);
 					break;
 				case BHDIPCStoryBoard.RTN:
 					mBalloon.Title = "Return to Normal";
@@ -2211,14 +2211,14 @@ namespace SMSRTUConfig
 		#endregion
 
 		/// <summary>
-		/// The name HKeyLocalMachine does not match what is opened: this reads the current user's
-		/// hive on the local machine (the machine name is empty). CreateSubKey opens the key,
-		/// creating it if needed. A missing value returns an empty string.
+		/// This reads the current user's hive on the local machine (the machine name is empty).
+		/// CreateSubKey opens the key, creating it if needed. A missing value returns an empty
+		/// string.
 		/// </summary>
 		public string ReadRegistry(string sKey)
 		{
-			RegistryKey HKeyLocalMachine = Registry.CurrentUser;
-			RegistryKey CompanyKey = HKeyLocalMachine.CreateSubKey(@"Software\VellaZa\SMSRTU");
+			RegistryKey HKeyCurrentUser = Registry.CurrentUser;
+			RegistryKey CompanyKey = HKeyCurrentUser.CreateSubKey(@"Software\VellaZa\SMSRTU");
 			object TheValue = CompanyKey.GetValue(sKey);
 			CompanyKey.Close();
 			if (TheValue != null) return TheValue.ToString();
@@ -2231,8 +2231,8 @@ namespace SMSRTUConfig
 		/// </summary>
 		public int ReadRegistryInt(string sKey)
 		{
-			RegistryKey HKeyLocalMachine = Registry.CurrentUser;
-			RegistryKey CompanyKey = HKeyLocalMachine.CreateSubKey(@"Software\VellaZa\SMSRTU");
+			RegistryKey HKeyCurrentUser = Registry.CurrentUser;
+			RegistryKey CompanyKey = HKeyCurrentUser.CreateSubKey(@"Software\VellaZa\SMSRTU");
 			object TheValue = CompanyKey.GetValue(sKey);
 			CompanyKey.Close();
 			if (TheValue != null)
@@ -2249,8 +2249,8 @@ namespace SMSRTUConfig
 		/// </summary>
 		public void WriteRegistry(string sKey, string sValue)
 		{
-			RegistryKey HKeyLocalMachine = Registry.CurrentUser;
-			RegistryKey CompanyKey = HKeyLocalMachine.CreateSubKey(@"Software\VellaZa\SMSRTU");
+			RegistryKey HKeyCurrentUser = Registry.CurrentUser;
+			RegistryKey CompanyKey = HKeyCurrentUser.CreateSubKey(@"Software\VellaZa\SMSRTU");
 			CompanyKey.SetValue(sKey, sValue);
 			CompanyKey.Close();
 		}
@@ -2318,22 +2318,22 @@ namespace SMSRTUConfig
 		public void ButtonSave()
 		{
 			const string extn = "Q48";
-			string strRTU = string.Format("{0} Config Files (*.{0})|*.{0}", extn);
+			string strFilter = string.Format("{0} Config Files (*.{0})|*.{0}", extn);
 
-			string LastConfigFile = ReadRegistry("LastConfigFolder");
+			string LastConfigFolder = ReadRegistry("LastConfigFolder");
 			// Show save file dialog box
 			System.Windows.Forms.SaveFileDialog dlg = new System.Windows.Forms.SaveFileDialog();
-			dlg.Filter = strRTU;
+			dlg.Filter = strFilter;
 			dlg.Title = "Save Configuration File";
 			dlg.OverwritePrompt = true;
-			dlg.InitialDirectory = LastConfigFile;
+			dlg.InitialDirectory = LastConfigFolder;
 
 			// Process save file dialog box results
 			if (dlg.ShowDialog() != DialogResult.OK) return;
 
 			// Save document
-			LastConfigFile = System.IO.Path.GetDirectoryName(dlg.FileName);
-			WriteRegistry("LastConfigFolder", LastConfigFile);
+			LastConfigFolder = System.IO.Path.GetDirectoryName(dlg.FileName);
+			WriteRegistry("LastConfigFolder", LastConfigFolder);
 			IniFile FileObject = new IniFile(dlg.FileName);
 			
 			mDisplaySystem.SaveToDisk(FileObject);
@@ -2348,24 +2348,24 @@ namespace SMSRTUConfig
         public void ButtonLoad()
 		{
 			const string extn = "Q48";
-			string strRTU = string.Format("{0} Config Files (*.{0})|*.{0}", extn);
-			string LastConfigFile = ReadRegistry("LastConfigFolder");
+			string strFilter = string.Format("{0} Config Files (*.{0})|*.{0}", extn);
+			string LastConfigFolder = ReadRegistry("LastConfigFolder");
 
 			// Show open file dialog box
 			System.Windows.Forms.OpenFileDialog dlg = new System.Windows.Forms.OpenFileDialog();
-			dlg.Filter = strRTU;
+			dlg.Filter = strFilter;
 			dlg.Title = "Select a Configuration File";
 			dlg.Multiselect = false;
 			dlg.CheckFileExists = true;
 			// The initial directory is only set once a folder has been remembered, so the first
 			// use opens the dialog's default location.
-			if (LastConfigFile != string.Empty) dlg.InitialDirectory = LastConfigFile;
+			if (LastConfigFolder != string.Empty) dlg.InitialDirectory = LastConfigFolder;
 
 			// Process open file dialog box results
 			if (dlg.ShowDialog() != DialogResult.OK) return;
 
-			LastConfigFile = System.IO.Path.GetDirectoryName(dlg.FileName);
-			WriteRegistry("LastConfigFolder", LastConfigFile);
+			LastConfigFolder = System.IO.Path.GetDirectoryName(dlg.FileName);
+			WriteRegistry("LastConfigFolder", LastConfigFolder);
 			IniFile FileObject = new IniFile(dlg.FileName);
 			
 			// Loading from disk only changes the panels. The device is changed only when it is
