@@ -749,8 +749,7 @@ namespace SMSRTUConfig
 			// command still reaches base.WndProc.
 			if (m.Msg == WM_SYSCOMMAND)
 			{
-				IntPtr SelItem = m.WParam;
-				switch (SelItem.ToInt32())
+				switch (m.WParam.ToInt32())
 				{
 					case IDM_RESETBALLOON:
 						ResetBalloonHelp();
@@ -776,8 +775,7 @@ namespace SMSRTUConfig
 			}
 			else if (m.Msg == WM_DEVICECHANGE)
 			{
-				IntPtr DeviceEvent = m.WParam;
-				int Event = DeviceEvent.ToInt32();
+				int Event = m.WParam.ToInt32();
 				// When a device is removed, the serial port is closed if it was the one removed;
 				// the true argument asks for that check. Other device-change events go to the base
 				// handler.
@@ -1350,8 +1348,7 @@ namespace SMSRTUConfig
 			int intPointNo = 0;
 			try
 			{
-				string strPointNo = ti.Name.Substring(10);
-				Int32.TryParse(strPointNo, out intPointNo);
+				Int32.TryParse(ti.Name.Substring(10), out intPointNo);
 			}
 			catch
 			{
@@ -2432,8 +2429,7 @@ namespace SMSRTUConfig
             dlg.Title = "Load Firmware";
             dlg.Multiselect = false;
             dlg.CheckFileExists = true;
-            DialogResult dlgRes = dlg.ShowDialog();
-            if (dlgRes != DialogResult.OK)
+            if (dlg.ShowDialog() != DialogResult.OK)
             {
                 _connTestState = eConnTest.Idle;
                 return;
