@@ -59,7 +59,7 @@ namespace SMSRTUConfig
 
 		private HelperModules.BalloonHelp mBalloon = new HelperModules.BalloonHelp();
 		private bool _useBalloonHelp = true;
-		private string[] doNames = new string[8];
+		private string[] doNames = new string[Constants.MaxDigital];
 		// MCC9 Code END
 
 		private System.ComponentModel.IContainer components;
@@ -723,11 +723,11 @@ namespace SMSRTUConfig
 			// InitialiseSystemMenu runs after _useBalloonHelp is set.
 			if (_useBalloonHelp)
 			{
-				InsertMenu(hSysMenu, 7, (MF_CHECKED | MF_BYPOSITION), IDM_ENABLEBALLOON, "Enable Balloon Help");
+				InsertMenu(hSysMenu, POS_ENABLEBALLOONHELP, (MF_CHECKED | MF_BYPOSITION), IDM_ENABLEBALLOON, "Enable Balloon Help");
 			}
 			else
 			{
-				InsertMenu(hSysMenu, 7, MF_BYPOSITION, IDM_ENABLEBALLOON, "Enable Balloon Help");
+				InsertMenu(hSysMenu, POS_ENABLEBALLOONHELP, MF_BYPOSITION, IDM_ENABLEBALLOON, "Enable Balloon Help");
 			}
 			InsertMenu(hSysMenu, 8, (MF_SEPARATOR | MF_BYPOSITION), 0, string.Empty);
 			InsertMenu(hSysMenu, 9, MF_BYPOSITION, IDM_FACTORYDEFAULT, "Factory Default");
