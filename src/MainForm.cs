@@ -2401,7 +2401,6 @@ namespace SMSRTUConfig
 
         #endregion
 
-        // Added for flash handling
         #region Flash Magic Support
         private int GetPortNumber(string comPort)
         {
