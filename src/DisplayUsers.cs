@@ -40,17 +40,17 @@ namespace SMSRTUConfig
 		#region Member Variables
 		private System.ComponentModel.IContainer components;
 
-		private SMSRTUConfig.HelperModules.EditLabel[] Users_Name = new SMSRTUConfig.HelperModules.EditLabel[10];
-		private SMSRTUConfig.HelperModules.EditLabel[] Users_Cell = new SMSRTUConfig.HelperModules.EditLabel[10];
+		private SMSRTUConfig.HelperModules.EditLabel[] Users_Name = new SMSRTUConfig.HelperModules.EditLabel[Constants.MaxUsers];
+		private SMSRTUConfig.HelperModules.EditLabel[] Users_Cell = new SMSRTUConfig.HelperModules.EditLabel[Constants.MaxUsers];
 		
-		private CheckBox[] Users_CheckBox = new CheckBox[10];
-		private CheckBox[] Users_Balance = new CheckBox[10];
-		private SMSRTUConfig.HelperModules.ImageCheckbox[] Users_CellRTU = new SMSRTUConfig.HelperModules.ImageCheckbox[10];
+		private CheckBox[] Users_CheckBox = new CheckBox[Constants.MaxUsers];
+		private CheckBox[] Users_Balance = new CheckBox[Constants.MaxUsers];
+		private SMSRTUConfig.HelperModules.ImageCheckbox[] Users_CellRTU = new SMSRTUConfig.HelperModules.ImageCheckbox[Constants.MaxUsers];
 
-		private SMSRTUConfig.HelperModules.AquaButton[] Test_Cell = new SMSRTUConfig.HelperModules.AquaButton[10];
-        private SMSRTUConfig.HelperModules.AquaButton[] User_Delete = new SMSRTUConfig.HelperModules.AquaButton[10];
-        private PictureBox[] Test_Icon = new PictureBox[10];
-		int[] Test_Timeout = new int[10];
+		private SMSRTUConfig.HelperModules.AquaButton[] Test_Cell = new SMSRTUConfig.HelperModules.AquaButton[Constants.MaxUsers];
+        private SMSRTUConfig.HelperModules.AquaButton[] User_Delete = new SMSRTUConfig.HelperModules.AquaButton[Constants.MaxUsers];
+        private PictureBox[] Test_Icon = new PictureBox[Constants.MaxUsers];
+		int[] Test_Timeout = new int[Constants.MaxUsers];
 
 		private System.Windows.Forms.Label lblUsers_Cell;
 		private System.Windows.Forms.Label lblUsers_Name;
@@ -59,9 +59,9 @@ namespace SMSRTUConfig
 		private System.Windows.Forms.ImageList ilCrossTick;
 		private System.Windows.Forms.Label lblUsers_Bal;
 
-		private ImageComboBox.ImageComboBox[] Users_DeviceType = new ImageComboBox.ImageComboBox[10];
+		private ImageComboBox.ImageComboBox[] Users_DeviceType = new ImageComboBox.ImageComboBox[Constants.MaxUsers];
 
-		private int[] LabelOrder = new int[10];
+		private int[] LabelOrder = new int[Constants.MaxUsers];
 		private string mRTUName = "My SMS Messenger";
         private System.Windows.Forms.ImageList ils;
 
@@ -296,7 +296,7 @@ namespace SMSRTUConfig
 
 		private void BuildUsersScreen()
 		{
-			for (int y = 0; y < 10; ++y)
+			for (int y = 0; y < Constants.MaxUsers; ++y)
 			{
 				Users_Cell[y] = new SMSRTUConfig.HelperModules.EditLabel();
 				Users_Cell[y].Left = lblUsers_Cell.Left;
@@ -391,7 +391,7 @@ namespace SMSRTUConfig
         }
         public void TurnOffQ48Write()
         {
-            for (int index = 0; index < 10; index++) 
+            for (int index = 0; index < Constants.MaxUsers; index++) 
             {
                 if (Users_Cell[index] != null)
                 {
@@ -431,7 +431,7 @@ namespace SMSRTUConfig
         }
         public void TurnOnQ48Write()
         {
-            for (int index = 0; index < 10; index++)
+            for (int index = 0; index < Constants.MaxUsers; index++)
             {
                 if (Users_Cell[index] != null)
                 {
@@ -474,7 +474,7 @@ namespace SMSRTUConfig
         /// </summary>
         public void ImageComboBox_EventSubscribe()
         {
-            for (int iIndex = 0; iIndex < 10; iIndex++)
+            for (int iIndex = 0; iIndex < Constants.MaxUsers; iIndex++)
             {
                 Users_DeviceType[iIndex].SelectedIndexChanged += new System.EventHandler(DeviceType_SelectedIndexChanged);
             }
@@ -523,7 +523,7 @@ namespace SMSRTUConfig
 			// So check to see if the packet handler's serial port is invalid and exit if it is
 			if (mPacketHandler.IsSerialPortOpen()==false) 
 			{
-				for (int x = 0; x < 10; ++x)
+				for (int x = 0; x < Constants.MaxUsers; ++x)
 				{
 					Test_Cell[x].Visible = false;
 				}
@@ -532,7 +532,7 @@ namespace SMSRTUConfig
 			if ( mParentForm.JustConnected() )
 				return;
 
-			for (int x = 0; x < 10; ++x)
+			for (int x = 0; x < Constants.MaxUsers; ++x)
 			{
 				// Test buttons follow the delete buttons, so they appear only on rows that hold an
 				// entry.
@@ -553,7 +553,7 @@ namespace SMSRTUConfig
 
 			// Test timeouts count down in ticks of one second. A test click sets 60, so the cross
 			// icon cannot appear until about a minute has passed without a tick.
-			for (int x = 0 ; x < 10; ++x )
+			for (int x = 0 ; x < Constants.MaxUsers; ++x )
 			{
 				if ( Test_Timeout[x] > 0 )
 					Test_Timeout[x] --;
@@ -562,7 +562,7 @@ namespace SMSRTUConfig
 
 		private void ClearAddressBook()
 		{
-			for (int x = 0; x < 10; ++x)
+			for (int x = 0; x < Constants.MaxUsers; ++x)
 			{
 				LabelOrder[x] = x;
 				Test_Timeout[x] = int.MaxValue;
@@ -921,7 +921,7 @@ namespace SMSRTUConfig
 		/// </summary>
 		private void SortPhoneBook()
 		{
-			for (int x = 0; x < 10; ++x)
+			for (int x = 0; x < Constants.MaxUsers; ++x)
 			{
 				for (int y = 0; y < 9; ++y)
 				{
@@ -940,7 +940,7 @@ namespace SMSRTUConfig
 				}
 			}
 
-			for (int x=0; x < 10; ++x)
+			for (int x=0; x < Constants.MaxUsers; ++x)
 			{
 				// Row x sits at 54 + x*37, so the fourth row (x=3) is at 165. The offsets of the
 				// other columns match the ones used in BuildUsersScreen, except the device combo,
@@ -965,7 +965,7 @@ namespace SMSRTUConfig
 		private void ShowAddUser()
 		{
 			bool Found = true;
-			for (int x = 0; x < 10; ++x)
+			for (int x = 0; x < Constants.MaxUsers; ++x)
 			{
 				if (Users_Name[LabelOrder[x]].Text == "Add Entry")
 				{
@@ -978,7 +978,7 @@ namespace SMSRTUConfig
 
 		public void FillUserCombo( ComboBox cb )
 		{
-			for (int x = 0; x < 10; ++x)
+			for (int x = 0; x < Constants.MaxUsers; ++x)
 			{
 				if ((Users_Name[LabelOrder[x]].Visible == true) && (Users_Name[LabelOrder[x]].Text != "Add Entry"))
 				{
@@ -1007,7 +1007,7 @@ namespace SMSRTUConfig
 			if( IsUserLocalRTU( name ))
 				return true;
 
-			for (int x = 0; x < 10; ++x)
+			for (int x = 0; x < Constants.MaxUsers; ++x)
 			{
 				if ((Users_Name[x].Text == name) && (Users_DeviceType[x].SelectedIndex > 0))
 				{
@@ -1051,7 +1051,7 @@ namespace SMSRTUConfig
 			if( name.EndsWith( "(This Device)" ))
 				return 10;
 
-			for (int x = 0; x < 10; ++x)
+			for (int x = 0; x < Constants.MaxUsers; ++x)
 			{
 				if (Users_Name[x].Text == name)
 				{
@@ -1088,12 +1088,12 @@ namespace SMSRTUConfig
 
 		private void SendWriteEntireAddressBook( )
 		{
-			string[] TempName = new string[10];
-			string[] TempCell = new string[10];
-			byte[] TempFlags = new byte[10];
+			string[] TempName = new string[Constants.MaxUsers];
+			string[] TempCell = new string[Constants.MaxUsers];
+			byte[] TempFlags = new byte[Constants.MaxUsers];
 			double version = mParentForm.GetFirmwareVersion();
 
-			for (int Idx = 0; Idx < 10; ++Idx)
+			for (int Idx = 0; Idx < Constants.MaxUsers; ++Idx)
 			{
 				// Slots are sent in index order, not in display order, so each slot number stays
 				// the user id the unit uses.
@@ -1175,7 +1175,7 @@ namespace SMSRTUConfig
             }
             else
             {
-                for (int x = 0; x < 10; ++x)
+                for (int x = 0; x < Constants.MaxUsers; ++x)
                 {
                     // A background read only refreshes the tested tick/cross icons; the rest of
                     // the list is rebuilt only after a full refresh was requested by LoadRTUData
@@ -1191,7 +1191,7 @@ namespace SMSRTUConfig
             TurnOffQ48Write();
             double version = mParentForm.GetFirmwareVersion();
 
-            for (int x = 0; x < 10; ++x)
+            for (int x = 0; x < Constants.MaxUsers; ++x)
             {
                 // The unit returns entries in slot order, so the display order is reset to
                 // identity here and re-sorted after all ten slots are filled.
@@ -1313,7 +1313,7 @@ namespace SMSRTUConfig
             // An unknown firmware version is saved in the current format, as if it were 2.06.
             if (fwVersion == 0.0)
                 fwVersion = 2.06;
-            for (int x = 0; x < 10; ++x)
+            for (int x = 0; x < Constants.MaxUsers; ++x)
 			{
 				string TempEntry = Users_Name[x].Text;
 				if (TempEntry != "Add Entry")
@@ -1366,7 +1366,7 @@ namespace SMSRTUConfig
                 fwVersion = GetFirmwareVersionFromConfigurationFile(loadFile);
             }
             string cellNumber = "";
-			for (int x = 0; x < 10; ++x)
+			for (int x = 0; x < Constants.MaxUsers; ++x)
 			{
 				// A missing key reads as "Add Entry", and the slot stays empty.
 				string TempEntry = loadFile.IniReadValue(Category, x.ToString(), "Add Entry");
