@@ -303,7 +303,7 @@ namespace SMSRTUConfig
 				// The first row starts at 54 and each next row is 37 pixels lower.
 				Users_Cell[y].Top = 54 + (y * ROWSPACING);
 				Users_Cell[y].Width = 100;
-				Users_Cell[y].MaxLen = 16;
+				Users_Cell[y].MaxLen = Constants.MaxCellLen;
 				Users_Cell[y].NumericsOnly = false;
                 Users_Cell[y].PhoneNumber = true;
 				Users_Cell[y].Text = "";
@@ -317,7 +317,7 @@ namespace SMSRTUConfig
 				Users_Name[y].Width = 200;
 				Users_Name[y].Text = "Add Entry";
 				Users_Name[y].NextTabControl = Users_Cell[y];
-				Users_Name[y].MaxLen = 30;
+				Users_Name[y].MaxLen = Constants.MaxNameLen;
 				Users_Name[y].Tag = y.ToString();
 				Users_Name[y].Name = "lblUsers_Name" + y.ToString();
 
@@ -1039,7 +1039,7 @@ namespace SMSRTUConfig
 		public bool IsUserLocalRTU( int userId )
 		{
 			// Id 10 sits just past the ten slots and stands for this unit itself.
-			return userId == 10;
+			return userId == Constants.LocalRTUId;
 		}
 
 		/// <summary>
@@ -1049,7 +1049,7 @@ namespace SMSRTUConfig
 		public byte GetUserId(string name)
 		{
 			if( name.EndsWith( "(This Device)" ))
-				return 10;
+				return Constants.LocalRTUId;
 
 			for (int x = 0; x < Constants.MaxUsers; ++x)
 			{
