@@ -1120,13 +1120,13 @@ namespace SMSRTUConfig
                 // (devices only), 8 receives balance, 16 marks P2P (devices only). For example, a
                 // tested P2P device with control and balance gives 1|2|4|16|8 = 31.
                 if ( Users_DeviceType[Idx].SelectedIndex > 0){					// bit 1 - RTU type flag
-					TempFlags[Idx] |= (byte)2;
-					if ( Test_Icon[Idx].Tag.ToString() == "1" ) { TempFlags[Idx] |= (byte)4;} // Bit two - tested OK
-                    if ( Users_DeviceType[Idx].SelectedIndex == 2 ) { TempFlags[Idx] |= (byte)16; }          // Bit four - P2P
+					TempFlags[Idx] |= 2;
+					if ( Test_Icon[Idx].Tag.ToString() == "1" ) { TempFlags[Idx] |= 4;} // Bit two - tested OK
+                    if ( Users_DeviceType[Idx].SelectedIndex == 2 ) { TempFlags[Idx] |= 16; }          // Bit four - P2P
                 }
 				if( Users_Balance[Idx].Checked)					// Bit three - receive balance
 				{
-					TempFlags[Idx] |= (byte)8;
+					TempFlags[Idx] |= 8;
 				}
 			}
 
@@ -1224,8 +1224,8 @@ namespace SMSRTUConfig
                 {
                     Users_Cell[x].Text = CellInternationalToLocal(userNumbers[x]);
                 }
-                Users_CheckBox[x].Checked = System.Convert.ToBoolean((userFlags[x] & 0x01) == 0x01);
-                Users_Balance[x].Checked = System.Convert.ToBoolean((userFlags[x] & 0x08) == 0x08);
+                Users_CheckBox[x].Checked = (userFlags[x] & 0x01) == 0x01;
+                Users_Balance[x].Checked = (userFlags[x] & 0x08) == 0x08;
                 // Bit 0x10 (P2P) is tested before 0x02 because a P2P entry also carries the device
                 // flag; 0x12 must give index 2, not 1.
                 if ((userFlags[x] & 0x10) == 0x10)
