@@ -1340,12 +1340,11 @@ namespace SMSRTUConfig
         {
             const string DefaultValue = "2.06";
             double version = 0.0;
-            string Section = SystemSection;
             string Key = "Firmware";
 
             // A missing Firmware key counts as 2.06, and "N/A" gives 0, which is treated as
             // current firmware.
-            string VersionStr = loadFile.IniReadValue(Section, Key, DefaultValue);
+            string VersionStr = loadFile.IniReadValue(SystemSection, Key, DefaultValue);
             if (VersionStr != "N/A")
             {
                 version = System.Convert.ToDouble(VersionStr);
@@ -1365,7 +1364,6 @@ namespace SMSRTUConfig
             {
                 fwVersion = GetFirmwareVersionFromConfigurationFile(loadFile);
             }
-            string cellNumber = "";
 			for (int x = 0; x < Constants.MaxUsers; ++x)
 			{
 				// A missing key reads as "Add Entry", and the slot stays empty.
@@ -1380,7 +1378,6 @@ namespace SMSRTUConfig
                     Array.Copy(EntryParts, EntryParts.Length - 4, NameParts, 1, 4);
                     EntryParts = NameParts;
                 }
-                cellNumber = "";
                 Users_Name[x].Text = EntryParts[0];
 				if (Users_Name[x].Text != "Add Entry")
 				{
@@ -1399,8 +1396,7 @@ namespace SMSRTUConfig
 				{
                     if (fwVersion >= 2.06 || fwVersion == 0)
                     {
-                        cellNumber = EntryParts[1];
-                        Users_Cell[x].Text = CorrectPhoneNumber(cellNumber);
+                        Users_Cell[x].Text = CorrectPhoneNumber(EntryParts[1]);
                     }
                     else
                     {
@@ -1409,16 +1405,14 @@ namespace SMSRTUConfig
                     bool Temp;
 					bool.TryParse(EntryParts[2], out Temp);
 					Users_CheckBox[x].Checked = Temp;
-					int TempType = System.Convert.ToInt32(EntryParts[3]);
-					Users_DeviceType[x].SelectedIndex = TempType;
+					Users_DeviceType[x].SelectedIndex = System.Convert.ToInt32(EntryParts[3]);
 				}
 
 				if (EntryParts.GetLength(0) == 5) // Phone Cell No, Allow Control, RTU Type, Receive Balance
 				{
                     if (fwVersion >= 2.06 || fwVersion == 0)
                     {
-                        cellNumber = EntryParts[1];
-                        Users_Cell[x].Text = CorrectPhoneNumber(cellNumber);
+                        Users_Cell[x].Text = CorrectPhoneNumber(EntryParts[1]);
                     }
                     else
                     {
