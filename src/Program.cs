@@ -16,10 +16,9 @@ namespace SMSRTUConfig
         [STAThread]
         static void Main()
         {
-            AppDomain currentDomain = AppDomain.CurrentDomain;
             // Registered before the main form is created so that errors during startup are logged
             // too.
-            currentDomain.UnhandledException += new UnhandledExceptionEventHandler(UnhandledExceptionHandler);
+            AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(UnhandledExceptionHandler);
 
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
