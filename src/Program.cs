@@ -52,13 +52,13 @@ namespace SMSRTUConfig
 					dataBuilder.AppendLine(strVal);
 				}
 
-			var build = String.Format("Message ---\n{0}\nStackTrace ---\n{1}\nData ---\n{2}",
-									  e.Message,
-									  stackBuilder,
-									  dataBuilder);
+			var logEntry = String.Format("Message ---\n{0}\nStackTrace ---\n{1}\nData ---\n{2}",
+									     e.Message,
+									     stackBuilder,
+									     dataBuilder);
 			// Writing with this source name needs the source to be registered; creating it on the
 			// fly requires administrator rights.
-			EventLog.WriteEntry("UnhandledExceptionHandler", build, EventLogEntryType.Error);
+			EventLog.WriteEntry("UnhandledExceptionHandler", logEntry, EventLogEntryType.Error);
         }
     }
 }
