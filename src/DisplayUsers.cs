@@ -964,13 +964,13 @@ namespace SMSRTUConfig
 		/// </summary>
 		private void ShowAddUser()
 		{
-			bool Found = true;
+			bool FirstEmpty = true;
 			for (int x = 0; x < Constants.MaxUsers; ++x)
 			{
 				if (Users_Name[LabelOrder[x]].Text == "Add Entry")
 				{
-					Users_Name[LabelOrder[x]].Visible = Found;
-					Found = false;
+					Users_Name[LabelOrder[x]].Visible = FirstEmpty;
+					FirstEmpty = false;
 				}
 			}
 
