@@ -26,8 +26,8 @@ namespace SMSRTUConfig.ControlProgram
 
 		private const int MOVE_STEPS = 25;
 		private const int GROW_STEPS = 8;
-		private int[] _widthSize = new int[8];
-		private int[] _heightSize = new int[8];
+		private int[] _widthSize = new int[GROW_STEPS];
+		private int[] _heightSize = new int[GROW_STEPS];
 		private const int MIN_WIDTH = 220;
 		private const int MAX_WIDTH = 630;
 		private const int MIN_HEIGHT = 30;
@@ -67,13 +67,13 @@ namespace SMSRTUConfig.ControlProgram
 			mIOOverview = ioOverview;
 			Initialise();
 
-			for (int i = 0; i < 8; ++i)
+			for (int i = 0; i < GROW_STEPS; ++i)
 			{
 				// Eight sizes interpolated evenly from MIN to MAX, e.g. widths 220, 278, 337, 395,
 				// 454, 512, 571, 630 (integer division truncates); index 7 always lands exactly on
 				// the maximum.
-				_widthSize[i] = MIN_WIDTH + ((MAX_WIDTH - MIN_WIDTH) * i) / (7);
-				_heightSize[i] = MIN_HEIGHT + ((MAX_HEIGHT - MIN_HEIGHT) * i) / (7);
+				_widthSize[i] = MIN_WIDTH + ((MAX_WIDTH - MIN_WIDTH) * i) / (GROW_STEPS - 1);
+				_heightSize[i] = MIN_HEIGHT + ((MAX_HEIGHT - MIN_HEIGHT) * i) / (GROW_STEPS - 1);
 			}
 		}
 
