@@ -520,7 +520,7 @@ namespace SMSRTUConfig.ControlProgram
                 return string.Empty;
             }
             // User id 10 is handled apart from address-book users and shows as a local I/O change.
-            if (_savedResult[0]._userId == 10)
+            if (_savedResult[0]._userId == Constants.LocalRTUId)
             {
                 return "Alter Local I/O";
             }
