@@ -21,7 +21,7 @@ namespace SMSRTUConfig.ControlProgram
         // --------------------------------------------------------------------
         // Events / Delegates
         // --------------------------------------------------------------------
-        public delegate void AndOrBoxClickDelegate(BoxAndOr bao);
+        public delegate void AndOrBoxClickDelegate(BoxAndOr box);
         public delegate void AndOrBoxInConnectorClickDelegate(Element box);
         public delegate void AndOrBoxOutConnectorClickDelegate(Element box);
         public event AndOrBoxInConnectorClickDelegate AndOrBoxInConnectorClick;
