@@ -407,16 +407,15 @@ namespace SMSRTUConfig.ControlProgram
             _animStep = 0;
             _animState = eAnimState.MOVE;
 
-            int newTop = newY;
-            // Positions are the box centre, not its top, despite the names.
-            int currentTop = (int)CenterY;
+            // Positions are the box centre, not its top.
+            int oldY = (int)CenterY;
 
             _movePos = new int[MOVE_STEPS];
             for (int s = 0; s < MOVE_STEPS; s++)
             {
                 // Linear steps from current to target; the last entry equals newY because s
                 // reaches MOVE_STEPS-1. Moving from 100 to 148 gives steps of 2.
-                _movePos[s] = currentTop + ((newTop - currentTop) * s) / (MOVE_STEPS - 1);
+                _movePos[s] = oldY + ((newY - oldY) * s) / (MOVE_STEPS - 1);
             }
 
             return true;
