@@ -240,7 +240,7 @@ namespace SMSRTUConfig.ControlProgram
             _whenIOList.Clear();
             // The eight digital channels may be configured as plain inputs or as pulse counters;
             // GetDIName reports which through isDigital, and that decides the point type.
-            for (int i=0; i<8;i++)
+            for (int i=0; i<Constants.MaxDigital;i++)
             {
                 // isDigital is preset to true and passed by ref, so it is read only after
                 // GetDIName returns.
@@ -255,7 +255,7 @@ namespace SMSRTUConfig.ControlProgram
                 }
             }
             // list of analogue points to append to the list above
-            for(int i=0; i<2; i++)
+            for(int i=0; i<Constants.MaxAnalog; i++)
             {
                 String name = ioOverview.GetAIName(i);
                 // Unused is the standard name for a non-defined I/O point
