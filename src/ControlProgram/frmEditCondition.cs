@@ -71,8 +71,8 @@ namespace SMSRTUConfig.ControlProgram
             public int       DigCond;
             public int       AnCond1;
             public int       AnCond2;
-            public int       AtWhen;
-            public int       AtAt;
+            public int       AtDays;
+            public int       AtPeriod;
 
             public StoredSelections()
             {
@@ -168,11 +168,11 @@ namespace SMSRTUConfig.ControlProgram
                         break;
                     case IOPoint.IOTYPE.AT:
                         condition.Condition = CPCondition.CONDITIONTYPE.IFAT;
-                        // AtAt carries the period index, cast straight to CONDITIONTIME, so the
-                        // order of _atWhenList must match that enum; AtWhen carries the day index
+                        // AtPeriod carries the period index, cast straight to CONDITIONTIME, so the
+                        // order of _atWhenList must match that enum; AtDays carries the day index
                         // and travels in DITrigger.
-                        condition.AtTime = (CPCondition.CONDITIONTIME)AtAt;
-                        condition.DITrigger = (byte)AtWhen;
+                        condition.AtTime = (CPCondition.CONDITIONTIME)AtPeriod;
+                        condition.DITrigger = (byte)AtDays;
                         // Minutes since midnight, e.g. 14:30 gives 14 * 60 + 30 = 870;
                         // ConditionToText splits it back with / 60 and % 60. Only the "specified
                         // time" path fills AnCond1 and AnCond2 with an hour and minute.
@@ -871,7 +871,7 @@ namespace SMSRTUConfig.ControlProgram
                     {
                         lblResult.Text += " " + selectedValue;
                     }
-                    _userSelections.AtAt = cbSelection.SelectedIndex;
+                    _userSelections.AtPeriod = cbSelection.SelectedIndex;
                     cbSelection.Items.Clear();
                     cbSelection.Items.AddRange(_atAtList.ToArray());
                     // TIME_END is applied before DATE so the drop-down is refilled and shown again
@@ -882,12 +882,11 @@ namespace SMSRTUConfig.ControlProgram
                     break;
                 case eState.DATE:
                     lblResult.Text += " " + selectedValue;
-                    _userSelections.AtWhen = cbSelection.SelectedIndex;
-                    // AtAt holds the index picked from the period list and AtWhen the index from
-                    // the day list, so the names are crossed relative to the lists they came from;
-                    // index 7 of the period list is "specified time", which is the only path that
-                    // asks for an hour and minute.
-                    if (_userSelections.AtAt == 7)
+                    _userSelections.AtDays = cbSelection.SelectedIndex;
+                    // AtPeriod holds the index picked from the period list and AtDays the index
+                    // from the day list; index 7 of the period list is "specified time", which is
+                    // the only path that asks for an hour and minute.
+                    if (_userSelections.AtPeriod == 7)
                     {
                         UpdateVisibility(eState.SPEC_TIME);
                     }
