@@ -169,7 +169,7 @@ namespace SMSRTUConfig.ControlProgram
                     case IOPoint.IOTYPE.AT:
                         condition.Condition = CPCondition.CONDITIONTYPE.IFAT;
                         // AtPeriod carries the period index, cast straight to CONDITIONTIME, so the
-                        // order of _atWhenList must match that enum; AtDays carries the day index
+                        // order of _atPeriodList must match that enum; AtDays carries the day index
                         // and travels in DITrigger.
                         condition.AtTime = (CPCondition.CONDITIONTIME)AtPeriod;
                         condition.DITrigger = (byte)AtDays;
@@ -207,9 +207,9 @@ namespace SMSRTUConfig.ControlProgram
         /// <summary>
         /// other lists
         /// </summary>
-        static ArrayList _atWhenList = new ArrayList {"on the hour", "5 past the hour", "quarter past the hour",
+        static ArrayList _atPeriodList = new ArrayList {"on the hour", "5 past the hour", "quarter past the hour",
             "half past the hour", "quarter to the hour", "5 to the hour", "midnight", "specified time" };
-        static ArrayList _atAtList = new ArrayList { "weekdays", "weekends", "everyday", "1st of month", "Monday",
+        static ArrayList _atDaysList = new ArrayList { "weekdays", "weekends", "everyday", "1st of month", "Monday",
             "Tuesday", "Wednesday", "Thursday", "Friday", "Saturday", "Sunday" };
         static ArrayList _anlCondList = new ArrayList { "goes below (%)", "goes below", "goes above (%)",
             "goes above", "falls between (%)", "falls between", "falls outside (%)", "falls outside" };
@@ -452,10 +452,10 @@ namespace SMSRTUConfig.ControlProgram
                     // point 7 is the "specified time" entry
                     if (cp.PointNumber == 7)
                     {
-                        // DITrigger indexes _atAtList directly, so a value at or above the list
+                        // DITrigger indexes _atDaysList directly, so a value at or above the list
                         // length throws here rather than producing text.
                         result = string.Format("On {0} {1:00}:{2:00}", 
-                                    _atAtList[cp.DITrigger],
+                                    _atDaysList[cp.DITrigger],
                                     cp.AITrigger1 / 60,
                                     cp.AITrigger1 % 60);
                     }
@@ -463,7 +463,7 @@ namespace SMSRTUConfig.ControlProgram
                     {
                         // Both indexes go straight into the static lists, so reordering either
                         // list changes the meaning of stored conditions.
-                        result = "At " + _atWhenList[cp.PointNumber] + " " + _atAtList[cp.DITrigger];
+                        result = "At " + _atPeriodList[cp.PointNumber] + " " + _atDaysList[cp.DITrigger];
                     }
                     break;
                 default:
@@ -734,7 +734,7 @@ namespace SMSRTUConfig.ControlProgram
                     {
                         lblResult.Text = "At";
                         _userSelections.pointType = IOPoint.IOTYPE.AT;
-                        cbSelection.Items.AddRange(_atWhenList.ToArray());
+                        cbSelection.Items.AddRange(_atPeriodList.ToArray());
                         UpdateVisibility(eState.TIME);
                     }
                     break;
@@ -873,7 +873,7 @@ namespace SMSRTUConfig.ControlProgram
                     }
                     _userSelections.AtPeriod = cbSelection.SelectedIndex;
                     cbSelection.Items.Clear();
-                    cbSelection.Items.AddRange(_atAtList.ToArray());
+                    cbSelection.Items.AddRange(_atDaysList.ToArray());
                     // TIME_END is applied before DATE so the drop-down is refilled and shown again
                     // for the day choice.
                     UpdateVisibility(eState.TIME_END);
