@@ -712,7 +712,7 @@ namespace SMSRTUConfig.ControlProgram
 
         private void chkbox_CheckedChanged(object sender, EventArgs e)
         {
-            CheckBox selectedValue = (CheckBox)sender;
+            CheckBox clickedBox = (CheckBox)sender;
             // Checking or unchecking a box raises this event; CLEARALL unchecks boxes while
             // _curState is CLEARALL, so those changes fall through without acting.
             switch (_curState)
@@ -722,7 +722,7 @@ namespace SMSRTUConfig.ControlProgram
                     // hidden and OK is disabled until a full condition is built.
                     UpdateVisibility(eState.TYPE_END);
                     cbSelection.Items.Clear();
-                    if (selectedValue.Text == "When")
+                    if (clickedBox.Text == "When")
                     {
                         // The text of the clicked box decides the branch, so the "When" caption
                         // must stay as written.
@@ -741,8 +741,8 @@ namespace SMSRTUConfig.ControlProgram
                 case eState.STATE_DIG:
                     // The check box captions "on" and "off" become part of the result text and
                     // also decide the stored state, so renaming them changes both.
-                    lblResult.Text += selectedValue.Text;
-                    _userSelections.DigCond = (selectedValue.Text == "on")? 1:0;
+                    lblResult.Text += clickedBox.Text;
+                    _userSelections.DigCond = (clickedBox.Text == "on")? 1:0;
                     UpdateVisibility(eState.STATE_DIG_END);
                     break;
             }
