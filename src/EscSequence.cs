@@ -62,7 +62,7 @@ namespace SMSRTUConfig
         {
             // List edits and the default selection must not raise change events during setup.
             fIgnoreComboEvents = true;
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < Constants.MaxEscalations; i++)
             {
                 
                 ComboBox cmb = GetWhenCombo(i);
@@ -96,9 +96,9 @@ namespace SMSRTUConfig
         /// </summary>
         public Escalation[] GetResult()
         {
-            Escalation []esc = new Escalation[4];
+            Escalation []esc = new Escalation[Constants.MaxEscalations];
             
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < Constants.MaxEscalations; i++)
             {
                 esc[i] = new Escalation();
                 esc[i].timeDelayS = GetTimeDelay(i);
@@ -157,7 +157,7 @@ namespace SMSRTUConfig
             // while saved data is loaded.
             fIgnoreComboEvents = true;
 
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < Constants.MaxEscalations; i++)
             {
                 ComboBox cmbUser = GetUserCombo(i);
 
@@ -175,7 +175,7 @@ namespace SMSRTUConfig
 
             lblRemoteRTU.Visible = false;
 
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < Constants.MaxEscalations; i++)
             {
                 GetRTUActionCombo(i).Visible = false;
                 GetRTUPointCombo(i).Visible = false;
@@ -183,7 +183,7 @@ namespace SMSRTUConfig
 
             if (escInfo != null)
             {
-                for (int i = 0; i < 4; i++)
+                for (int i = 0; i < Constants.MaxEscalations; i++)
                 {
                     string timeDelay = "";
                     // A saved delay missing from dicEscDelay is shown as blank.
@@ -196,7 +196,7 @@ namespace SMSRTUConfig
 
 
                     // Here user id 10 marks the local unit.
-                    bool fLocalRTU = (escInfo[i].userId == 10);
+                    bool fLocalRTU = (escInfo[i].userId == Constants.LocalRTUId);
 
                     // A step whose delay is 65535 shows a blank user, whatever user id was saved.
                     if (escInfo[i].timeDelayS != 65535)
@@ -296,7 +296,7 @@ namespace SMSRTUConfig
             else
             {
                 // Non-local devices always offer eight fixed outputs, numbered from 1 in the text.
-                for (int i = 0; i < 8; i++)
+                for (int i = 0; i < Constants.MaxDigital; i++)
                 {
                     cmb.Items.Add("Digital Output " + (i + 1));
                 }
