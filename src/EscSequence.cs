@@ -74,10 +74,9 @@ namespace SMSRTUConfig
                 cmb.SelectedIndex = 0;
 
 
-                ComboBox cmbUser = GetUserCombo(i);
                 // The step index is stored in Tag so the shared user handler knows which row
                 // changed.
-                cmbUser.Tag = i;
+                GetUserCombo(i).Tag = i;
                                           
                 cmb = GetRTUActionCombo(i);
                 cmb.Items.Clear();
@@ -118,7 +117,7 @@ namespace SMSRTUConfig
                     ComboBox cmb = GetRTUPointCombo(i);
                     // For the local unit the output is saved as the point id looked up by name.
                     // For other users it is the combo index, so "Digital Output 3" is saved as 2.
-                    if (mAddressBook.IsUserLocalRTU((int)esc[i].userId))
+                    if (mAddressBook.IsUserLocalRTU(esc[i].userId))
                     {
                         esc[i].RTUDigitalOutputId = 0;
                         // With no named output chosen (nothing, or "No Outputs Configured"), the
@@ -187,9 +186,9 @@ namespace SMSRTUConfig
                 {
                     string timeDelay = "";
                     // A saved delay missing from dicEscDelay is shown as blank.
-                    if (dicEscDelay.ContainsKey((int)escInfo[i].timeDelayS))
+                    if (dicEscDelay.ContainsKey(escInfo[i].timeDelayS))
                     {
-                        timeDelay = dicEscDelay[(int)escInfo[i].timeDelayS];
+                        timeDelay = dicEscDelay[escInfo[i].timeDelayS];
                     }
 
                     GetWhenCombo(i).SelectedItem = timeDelay;
@@ -221,7 +220,7 @@ namespace SMSRTUConfig
 
 
                     // Action and output combos are shown only for steps that target a device.
-                    if ((fLocalRTU) || (mAddressBook.IsUserAnRTU((int)escInfo[i].userId)))
+                    if ((fLocalRTU) || (mAddressBook.IsUserAnRTU(escInfo[i].userId)))
                     {
                         lblRemoteRTU.Visible = true;
                         ComboBox cmbRTUAction = GetRTUActionCombo(i);
@@ -233,8 +232,7 @@ namespace SMSRTUConfig
                         // is matched by its index, 0 to 7.
                         if (fLocalRTU)
                         {
-                            string s = mIOOverview.GetOutputPointName(escInfo[i].RTUDigitalOutputId);
-                            cmbRTUAction.SelectedItem = s;
+                            cmbRTUAction.SelectedItem = mIOOverview.GetOutputPointName(escInfo[i].RTUDigitalOutputId);
                         }
                         else
                         {
@@ -281,8 +279,7 @@ namespace SMSRTUConfig
 
             if (fLocalRTU && (mIOOverview != null))
             {
-                string[] names = mIOOverview.GetOutputNames(true);
-                foreach (string s in names)
+                foreach (string s in mIOOverview.GetOutputNames(true))
                 {
                     cmb.Items.Add(s);
                 }                
@@ -308,16 +305,13 @@ namespace SMSRTUConfig
         /// </summary>
         UInt16 GetTimeDelay(int EscId)
         {
-            UInt16 timeDelay;            
-            ComboBox cmbWhen = GetWhenCombo(EscId);
-            string s = cmbWhen.SelectedItem.ToString();
+            string s = GetWhenCombo(EscId).SelectedItem.ToString();
 
             foreach (KeyValuePair<int, string> kvp in dicEscDelay)
             {
                 if (kvp.Value == s)
                 {
-                    timeDelay = (UInt16)kvp.Key;
-                    return timeDelay;
+                    return (UInt16)kvp.Key;
                 }
             }
 
