@@ -223,20 +223,20 @@ namespace SMSRTUConfig
                     if ((fLocalRTU) || (mAddressBook.IsUserAnRTU(escInfo[i].userId)))
                     {
                         lblRemoteRTU.Visible = true;
-                        ComboBox cmbRTUAction = GetRTUActionCombo(i);
-                        cmbRTUAction.Visible = true;
-                        cmbRTUAction.SelectedIndex = escInfo[i].RTUAction - 1;                        
-                        cmbRTUAction = GetRTUPointCombo(i);
-                        cmbRTUAction.Visible = true;
+                        ComboBox cmb = GetRTUActionCombo(i);
+                        cmb.Visible = true;
+                        cmb.SelectedIndex = escInfo[i].RTUAction - 1;                        
+                        cmb = GetRTUPointCombo(i);
+                        cmb.Visible = true;
                         // A local output is matched by the name from its point id. A remote output
                         // is matched by its index, 0 to 7.
                         if (fLocalRTU)
                         {
-                            cmbRTUAction.SelectedItem = mIOOverview.GetOutputPointName(escInfo[i].RTUDigitalOutputId);
+                            cmb.SelectedItem = mIOOverview.GetOutputPointName(escInfo[i].RTUDigitalOutputId);
                         }
                         else
                         {
-                            cmbRTUAction.SelectedIndex = escInfo[i].RTUDigitalOutputId;
+                            cmb.SelectedIndex = escInfo[i].RTUDigitalOutputId;
                         }
                     }
                 }
@@ -329,26 +329,26 @@ namespace SMSRTUConfig
                 // handler again. The finally block clears the flag even if a lookup throws.
                 fIgnoreComboEvents = true;
 
-                ComboBox cmbUserName = (ComboBox)sender;
-                bool fRemoteRTU = mAddressBook.IsUserAnRTU(cmbUserName.SelectedItem.ToString());
-                bool fLocalRTU = mAddressBook.IsUserLocalRTU(cmbUserName.SelectedItem.ToString());
+                ComboBox cmb = (ComboBox)sender;
+                bool fRemoteRTU = mAddressBook.IsUserAnRTU(cmb.SelectedItem.ToString());
+                bool fLocalRTU = mAddressBook.IsUserLocalRTU(cmb.SelectedItem.ToString());
                 
-                int escId = (int)cmbUserName.Tag;
+                int escId = (int)cmb.Tag;
                 // Choosing the blank user also resets that step's delay to blank.
-                if (cmbUserName.SelectedIndex == 0)
+                if (cmb.SelectedIndex == 0)
                 {
-                    cmbUserName = GetWhenCombo(escId);
-                    cmbUserName.SelectedIndex = 0;
+                    cmb = GetWhenCombo(escId);
+                    cmb.SelectedIndex = 0;
                 }
 
-                cmbUserName = GetRTUActionCombo(escId);
-                cmbUserName.Visible = fRemoteRTU;
-                cmbUserName.SelectedIndex = 0;
-                cmbUserName = GetRTUPointCombo(escId);
-                cmbUserName.Visible = fRemoteRTU;
+                cmb = GetRTUActionCombo(escId);
+                cmb.Visible = fRemoteRTU;
+                cmb.SelectedIndex = 0;
+                cmb = GetRTUPointCombo(escId);
+                cmb.Visible = fRemoteRTU;
                 // The output selection is cleared, and PopulateOutputCombo then reloads the list
                 // for the new user type.
-                cmbUserName.SelectedIndex = -1;
+                cmb.SelectedIndex = -1;
 
                 PopulateOutputCombo(escId, fLocalRTU);
 
