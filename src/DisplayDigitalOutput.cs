@@ -15,7 +15,7 @@ namespace SMSRTUConfig
         private PacketHandler mPacketHandler;
         private DisplayOverview mOverview;
         private byte mCurPointId;
-        private byte[] _doControlOptions = new byte[8];
+        private byte[] _doControlOptions = new byte[Constants.MaxDigital];
         private System.Windows.Forms.Timer mtmrIOUpdate = new System.Windows.Forms.Timer();    // Timer to actually update value
 
         private System.ComponentModel.IContainer components = null;
@@ -47,7 +47,7 @@ namespace SMSRTUConfig
 
             // This is set after InitializeComponent, so it overrides the designer's MaxLen of
             // 32767.
-            lblPointName.MaxLen = 30;   // Allow 30 chars for name string
+            lblPointName.MaxLen = Constants.MaxNameLen;   // Allow 30 chars for name string
             lblPointName.EditLabelValidated += new EditLabelValidatedDelegate(lblPointName_EditLabelValidated);
 
 
@@ -77,7 +77,7 @@ namespace SMSRTUConfig
             // Each request is answered asynchronously through
             // mPacketHandler_PacketApplicationReadDigitalControlOptions, which fills
             // _doControlOptions.
-            for (Byte loop = 0; loop < 8; loop++)   // Load in all 8 Digital Outputs
+            for (Byte loop = 0; loop < Constants.MaxDigital; loop++)   // Load in all 8 Digital Outputs
             {
                 mPacketHandler.SendReadDigitalControlOptions(loop);
             }
@@ -92,7 +92,7 @@ namespace SMSRTUConfig
 
             // Each point's name is sent first, then its control byte. Names come from the overview
             // panel, which holds the eight names.
-            for (Byte loop = 0; loop < 8; loop++)
+            for (Byte loop = 0; loop < Constants.MaxDigital; loop++)
             {
                 String DOName = mOverview.GetDOName(loop);
                 
@@ -198,7 +198,7 @@ namespace SMSRTUConfig
             {
                 // This runs in finally so that the reply for point 7 ends the load progress even
                 // when that reply carries an error flag. Points 0 to 6 never complete the bar.
-                if (8 == (pointId + 1))
+                if (Constants.MaxDigital == (pointId + 1))
                 {
                     // Update the load RTU data bar to full 
                     mParentForm.LoadRTUDataComplete();
@@ -211,7 +211,7 @@ namespace SMSRTUConfig
         {
             // Writes are sent for points 0 to 7 in order, so the reply for point 7 (pointId + 1 ==
             // 8) is the last of the batch.
-            if (8 == (pointId + 1))
+            if (Constants.MaxDigital == (pointId + 1))
             {
                 // Update the load RTU data bar to full 
                 mParentForm.LoadRTUDataComplete();
@@ -240,7 +240,7 @@ namespace SMSRTUConfig
 
         public void SaveToDisk(IniFile saveFile)
         {
-            for (int loop = 0; loop < 8; loop++)
+            for (int loop = 0; loop < Constants.MaxDigital; loop++)
             {
                 // Name
                 string Name = mOverview.GetDOName(loop);
@@ -253,7 +253,7 @@ namespace SMSRTUConfig
 
         public void LoadFromDisk(VellazaSerialComms.INI.IniFile loadFile)
         {
-            for (int loop = 0; loop < 8; loop++)
+            for (int loop = 0; loop < Constants.MaxDigital; loop++)
             {
                 // Name
                 string Value = loadFile.IniReadValue(Category, string.Format("Name_{0}", loop), "Unused");
