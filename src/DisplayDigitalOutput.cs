@@ -94,9 +94,7 @@ namespace SMSRTUConfig
             // panel, which holds the eight names.
             for (Byte loop = 0; loop < Constants.MaxDigital; loop++)
             {
-                String DOName = mOverview.GetDOName(loop);
-                
-                mPacketHandler.SendWriteDigitalOutputName(loop, DOName);
+                mPacketHandler.SendWriteDigitalOutputName(loop, mOverview.GetDOName(loop));
                 mPacketHandler.SendWriteDigitalControlOptions(loop, _doControlOptions[loop]);
             }
         }
@@ -243,8 +241,7 @@ namespace SMSRTUConfig
             for (int loop = 0; loop < Constants.MaxDigital; loop++)
             {
                 // Name
-                string Name = mOverview.GetDOName(loop);
-                saveFile.IniWriteValue(Category, string.Format("Name_{0}", loop), Name);
+                saveFile.IniWriteValue(Category, string.Format("Name_{0}", loop), mOverview.GetDOName(loop));
 
                 // Options
                 saveFile.IniWriteValue(Category, string.Format("Options_{0}", loop), _doControlOptions[loop].ToString());
