@@ -64,8 +64,7 @@ namespace SMSRTUConfig
         protected void BrowseForFirmware(string lastFirmware, string shortName, string fileExt)
         {
             OpenFileDialog ofd = new OpenFileDialog();
-            string strFilter = shortName + " Firmware Files (*." + fileExt + ")|*." + fileExt;
-            ofd.Filter = strFilter;
+            ofd.Filter = shortName + " Firmware Files (*." + fileExt + ")|*." + fileExt;
             ofd.Title = "Select a " + shortName + " Firmware File";
             ofd.Multiselect = false;
             ofd.CheckFileExists = true;
@@ -101,9 +100,8 @@ namespace SMSRTUConfig
 
             rtxtResult.Text = "";
 
-            int portNo = mPacketHandler.GetPortNumber();
             // The flash uses the same serial port number the packet handler holds.
-            _fmHandler.FMInitialise(_filename, portNo, true);
+            _fmHandler.FMInitialise(_filename, mPacketHandler.GetPortNumber(), true);
 
             _frmPleaseWait = new frmPleaseWait();
             _frmPleaseWait.SetTitle("Programming...");
