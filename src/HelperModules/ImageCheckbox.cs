@@ -40,8 +40,7 @@ namespace SMSRTUConfig.HelperModules
 		private void UpdateImage()
 		{
 			// Image 0 is the unchecked image and image 1 is the checked image.
-			int index = _checked ? 1 : 0; 
-			this.pbImage.Image = cbImages.Images[index];
+			this.pbImage.Image = cbImages.Images[_checked ? 1 : 0];
 		}
 
 		private void pbImage_Click(object sender, System.EventArgs e)
