@@ -220,16 +220,13 @@ namespace SMSRTUConfig.HelperModules
 
     public void SetState(EscalationState escState, bool fCritical)
       {
-      bool fDisabled = escState.IsDisabled;
-      bool fActive = escState.IsActive;
-
-      if (fDisabled)    // has priority over active
+      if (escState.IsDisabled)    // has priority over active
         {
         SetState(STATE.Disabled, fCritical);
         return;
         }
 
-      if (!fActive)
+      if (!escState.IsActive)
         {
         SetState(STATE.Enabled, fCritical);
         return;
