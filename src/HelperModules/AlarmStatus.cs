@@ -280,7 +280,7 @@ namespace SMSRTUConfig.HelperModules
       {
       // The value is widened to long before multiplying so the tick count cannot overflow. Days
       // are dropped, so 90061 s shows as 01:01:01.
-      TimeSpan ts = new TimeSpan((long)seconds * TimeSpan.TicksPerSecond);
+      TimeSpan ts = new TimeSpan(seconds * TimeSpan.TicksPerSecond);
       lblTime.Text = string.Format("{0:00}:{1:00}:{2:00}", ts.Hours, ts.Minutes, ts.Seconds);
       }
     #endregion
