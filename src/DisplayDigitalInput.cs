@@ -15,7 +15,7 @@ namespace SMSRTUConfig
         private DisplayOverview mOverview;
         private byte mCurPointId;
         private string mRTUName;
-        private DigitalInputSettings[] mSettings = new DigitalInputSettings[8];
+        private DigitalInputSettings[] mSettings = new DigitalInputSettings[Constants.MaxDigital];
         // Set while ShowPoint fills the controls, so their change events do not send anything.
         private bool mShowing;
 
@@ -58,7 +58,7 @@ namespace SMSRTUConfig
             mPacketHandler = packetHandler;
             mAddressBook = addressBook;
             mOverview = overview;
-            for (int i = 0; i < 8; i++) mSettings[i] = new DigitalInputSettings();
+            for (int i = 0; i < Constants.MaxDigital; i++) mSettings[i] = new DigitalInputSettings();
 
             mPacketHandler.PacketApplicationReadDigitalInput += new PacketApplicationReadDigitalInputDelegate(mPacketHandler_PacketApplicationReadDigitalInput);
             mPacketHandler.PacketApplicationWriteDigitalInput += new PacketApplicationWriteDigitalInputDelegate(mPacketHandler_PacketApplicationWriteDigitalInput);
@@ -79,7 +79,7 @@ namespace SMSRTUConfig
             }
             // Answered through mPacketHandler_PacketApplicationReadDigitalInput; the reply for
             // input 8 completes the load.
-            for (byte loop = 0; loop < 8; loop++)
+            for (byte loop = 0; loop < Constants.MaxDigital; loop++)
             {
                 mPacketHandler.SendReadDigitalInput(loop);
             }
@@ -92,7 +92,7 @@ namespace SMSRTUConfig
                 mParentForm.LoadRTUDataComplete();
                 return;
             }
-            for (byte loop = 0; loop < 8; loop++)
+            for (byte loop = 0; loop < Constants.MaxDigital; loop++)
             {
                 bool isDigital = true;
                 mPacketHandler.SendWriteDigitalInputName(loop, mOverview.GetDIName(loop, ref isDigital));
@@ -260,7 +260,7 @@ namespace SMSRTUConfig
             }
             finally
             {
-                if (8 == (pointId + 1))
+                if (Constants.MaxDigital == (pointId + 1))
                 {
                     mParentForm.LoadRTUDataComplete();
                 }
@@ -269,7 +269,7 @@ namespace SMSRTUConfig
 
         void mPacketHandler_PacketApplicationWriteDigitalInput(byte errorFlags, byte pointId)
         {
-            if (8 == (pointId + 1))
+            if (Constants.MaxDigital == (pointId + 1))
             {
                 mParentForm.LoadRTUDataComplete();
             }
@@ -277,7 +277,7 @@ namespace SMSRTUConfig
 
         public void SaveToDisk(IniFile saveFile)
         {
-            for (int loop = 0; loop < 8; loop++)
+            for (int loop = 0; loop < Constants.MaxDigital; loop++)
             {
                 bool isDigital = true;
                 DigitalInputSettings s = mSettings[loop];
@@ -298,7 +298,7 @@ namespace SMSRTUConfig
 
         public void LoadFromDisk(IniFile loadFile)
         {
-            for (int loop = 0; loop < 8; loop++)
+            for (int loop = 0; loop < Constants.MaxDigital; loop++)
             {
                 string name = loadFile.IniReadValue(Category, string.Format("Name_{0}", loop), Constants.DefaultLabel);
                 mParentForm.expandos_Update(string.Format("lblDI_Name{0}", loop), name, string.Empty, false);
