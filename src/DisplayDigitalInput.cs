@@ -313,7 +313,7 @@ namespace SMSRTUConfig
                 s.PeriodicUser = Byte.Parse(loadFile.IniReadValue(Category, string.Format("PeriodicUser_{0}", loop), "255"));
                 s.PeriodicWhen = Byte.Parse(loadFile.IniReadValue(Category, string.Format("PeriodicWhen_{0}", loop), "0"));
                 string[] steps = loadFile.IniReadValue(Category, string.Format("Escalation_{0}", loop), string.Empty).Split(',');
-                for (int i = 0; steps.Length == 16 && i < 4; i++)
+                for (int i = 0; steps.Length == 16 && i < Constants.MaxEscalations; i++)
                 {
                     s.Escalations[i].timeDelayS = UInt16.Parse(steps[i * 4]);
                     s.Escalations[i].userId = Byte.Parse(steps[i * 4 + 1]);
