@@ -190,7 +190,7 @@ namespace SMSRTUConfig
             for (int i = 0; i < MaxConditions; i++)
             {
                 byte bit = (byte)(1 << i);
-                Element target = ((cp.ResultInputs & bit) != 0) ? (Element)mResultBox : null;
+                Element target = ((cp.ResultInputs & bit) != 0) ? mResultBox : null;
                 for (int g = 0; g < MaxGates; g++)
                 {
                     if ((cp.Gates[g].Inputs & bit) != 0) target = mGateBoxes[g];
