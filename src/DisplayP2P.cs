@@ -115,12 +115,12 @@ namespace SMSRTUConfig
         /// <summary>The timeout output is one of this device's named outputs (localNames).</summary>
         public void InitiliazeDONames(string[] localNames, string[] remoteNames)
         {
-            bool Subscribed = mSubscribed;
+            bool wasSubscribed = mSubscribed;
             UnsubscribeToEvents();
             cmbTimeoutOutput.Items.Clear();
             cmbTimeoutOutput.Items.AddRange(localNames);
             ShowTimeoutOutput();
-            if (Subscribed) SubscribeToEvents();
+            if (wasSubscribed) SubscribeToEvents();
         }
 
         private void Setting_Changed(object sender, EventArgs e)
@@ -144,7 +144,7 @@ namespace SMSRTUConfig
         /// <summary>Shows settings without sending them: the edit handlers are off meanwhile.</summary>
         private void ShowSettings(bool enabled, bool polling, ushort pollingPeriod, bool timeout, ushort timeoutPeriod, byte timeoutOutput)
         {
-            bool Subscribed = mSubscribed;
+            bool wasSubscribed = mSubscribed;
             UnsubscribeToEvents();
             lblP2PMode.LabelValue = enabled;
             lblPolling.LabelValue = polling;
@@ -153,7 +153,7 @@ namespace SMSRTUConfig
             cmbTimeoutPeriod.SelectedIndex = Array.IndexOf(Periods, timeoutPeriod);
             mTimeoutOutput = timeoutOutput;
             ShowTimeoutOutput();
-            if (Subscribed) SubscribeToEvents();
+            if (wasSubscribed) SubscribeToEvents();
         }
 
         private void ShowTimeoutOutput()
@@ -189,8 +189,8 @@ namespace SMSRTUConfig
         {
             if (errorFlags != 0)
             {
-                string Text = errorFlags == 2 ? "P2P mode needs an SMSC-P2P entry in the Address Book." : string.Format("P2P update failed with error code:{0}", errorFlags);
-                Infobox.InfoBox Dlg = new Infobox.InfoBox("P2P Configuration", Text);
+                string message = errorFlags == 2 ? "P2P mode needs an SMSC-P2P entry in the Address Book." : string.Format("P2P update failed with error code:{0}", errorFlags);
+                Infobox.InfoBox Dlg = new Infobox.InfoBox("P2P Configuration", message);
                 Dlg.ShowDialog();
                 // Show what the device kept; that reply also ends a Write sequence.
                 mPacketHandler.SendReadP2P();
