@@ -286,8 +286,7 @@ namespace VellazaSerialComms
 
 		private void Raise(SendOrPostCallback callback)
 		{
-			SynchronizationContext context = mContext ?? new SynchronizationContext();
-			context.Post(callback, null);
+			(mContext ?? new SynchronizationContext()).Post(callback, null);
 		}
 	}
 }
