@@ -113,7 +113,7 @@ namespace SMSRTUConfig
         }
 
         /// <summary>The timeout output is one of this device's named outputs (localNames).</summary>
-        public void InitiliazeDONames(string[] localNames, string[] remoteNames)
+        public void InitialiseDONames(string[] localNames, string[] remoteNames)
         {
             bool wasSubscribed = mSubscribed;
             UnsubscribeToEvents();

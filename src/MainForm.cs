@@ -1333,7 +1333,7 @@ namespace SMSRTUConfig
                     panelHeading.Text = mDisplayP2P.PanelName();
                     // The P2P panel is handed both output name lists from the overview each time
                     // it is shown, so renamed outputs appear in its choices.
-                    mDisplayP2P.InitiliazeDONames(mDisplayOverview.GetOutputNames(true), mDisplayOverview.GetOutputNames(false));
+                    mDisplayP2P.InitialiseDONames(mDisplayOverview.GetOutputNames(true), mDisplayOverview.GetOutputNames(false));
 					break;
 			}
 			ShowBalloonHelp();
@@ -2395,7 +2395,7 @@ namespace SMSRTUConfig
 		/// </summary>
 		public void InitializeDoNames()
 		{
-			mDisplayP2P.InitiliazeDONames(mDisplayOverview.GetOutputNames(true), mDisplayOverview.GetOutputNames(false));
+			mDisplayP2P.InitialiseDONames(mDisplayOverview.GetOutputNames(true), mDisplayOverview.GetOutputNames(false));
             
 		}
 
