@@ -284,7 +284,7 @@ namespace SMSRTUConfig
 			return Users_DeviceType[LabelOrder[0]];
 		}
 
-		public void TimeOff()
+		public void TimerOff()
 		{
 			mtmrRefresh.Enabled = false;
 		}

@@ -545,7 +545,7 @@ namespace SMSRTUConfig
                         {
                             // The users panel timer is paused while the prompt and the load run,
                             // and restored on line 539 whatever the user chooses.
-                            mDisplayUsers.TimeOff();
+                            mDisplayUsers.TimerOff();
                             if (WindowState == FormWindowState.Minimized) WindowState = FormWindowState.Normal;
                             // The balloon is a child control of this form and would otherwise sit
                             // over the modal prompt.
