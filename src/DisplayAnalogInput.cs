@@ -723,7 +723,7 @@ namespace SMSRTUConfig
             this.lblPointName.NumericsOnly = false;
             this.lblPointName.Size = new System.Drawing.Size(246, 18);
             this.lblPointName.TabIndex = 23;
-            this.lblPointName.UseElipsis = false;
+            this.lblPointName.UseEllipsis = false;
             this.lblPointName.EditLabelValidated += new SMSRTUConfig.HelperModules.EditLabelValidatedDelegate(this.lblPointName_EditLabelValidated);
             // 
             // lblUnits
@@ -733,7 +733,7 @@ namespace SMSRTUConfig
             this.lblUnits.NumericsOnly = false;
             this.lblUnits.Size = new System.Drawing.Size(100, 18);
             this.lblUnits.TabIndex = 24;
-            this.lblUnits.UseElipsis = false;
+            this.lblUnits.UseEllipsis = false;
             this.lblUnits.EditLabelValidated += new SMSRTUConfig.HelperModules.EditLabelValidatedDelegate(this.lblUnits_EditLabelValidated);
             // 
             // lblScaleLow
@@ -744,7 +744,7 @@ namespace SMSRTUConfig
             this.lblScaleLow.NumericsOnly = true;
             this.lblScaleLow.Size = new System.Drawing.Size(100, 18);
             this.lblScaleLow.TabIndex = 25;
-            this.lblScaleLow.UseElipsis = false;
+            this.lblScaleLow.UseEllipsis = false;
             this.lblScaleLow.EditLabelValidating += new SMSRTUConfig.HelperModules.EditLabelValidatingDelegate(this.Scale_EditLabelValidating);
             this.lblScaleLow.EditLabelValidated += new SMSRTUConfig.HelperModules.EditLabelValidatedDelegate(this.Number_EditLabelValidated);
             // 
@@ -756,7 +756,7 @@ namespace SMSRTUConfig
             this.lblScaleHigh.NumericsOnly = true;
             this.lblScaleHigh.Size = new System.Drawing.Size(100, 18);
             this.lblScaleHigh.TabIndex = 26;
-            this.lblScaleHigh.UseElipsis = false;
+            this.lblScaleHigh.UseEllipsis = false;
             this.lblScaleHigh.EditLabelValidating += new SMSRTUConfig.HelperModules.EditLabelValidatingDelegate(this.Scale_EditLabelValidating);
             this.lblScaleHigh.EditLabelValidated += new SMSRTUConfig.HelperModules.EditLabelValidatedDelegate(this.Number_EditLabelValidated);
             // 
@@ -768,7 +768,7 @@ namespace SMSRTUConfig
             this.lblTrigger.NumericsOnly = true;
             this.lblTrigger.Size = new System.Drawing.Size(60, 18);
             this.lblTrigger.TabIndex = 27;
-            this.lblTrigger.UseElipsis = false;
+            this.lblTrigger.UseEllipsis = false;
             this.lblTrigger.EditLabelValidating += new SMSRTUConfig.HelperModules.EditLabelValidatingDelegate(this.Number_EditLabelValidating);
             this.lblTrigger.EditLabelValidated += new SMSRTUConfig.HelperModules.EditLabelValidatedDelegate(this.Number_EditLabelValidated);
             // 

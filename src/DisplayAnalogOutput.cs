@@ -509,7 +509,7 @@ namespace SMSRTUConfig
             this.lblPointName.NumericsOnly = false;
             this.lblPointName.Size = new System.Drawing.Size(246, 18);
             this.lblPointName.TabIndex = 26;
-            this.lblPointName.UseElipsis = false;
+            this.lblPointName.UseEllipsis = false;
             // 
             // lblUnits
             // 
@@ -519,7 +519,7 @@ namespace SMSRTUConfig
             this.lblUnits.NumericsOnly = false;
             this.lblUnits.Size = new System.Drawing.Size(80, 18);
             this.lblUnits.TabIndex = 27;
-            this.lblUnits.UseElipsis = false;
+            this.lblUnits.UseEllipsis = false;
             // 
             // lblScaleLow
             // 
@@ -529,7 +529,7 @@ namespace SMSRTUConfig
             this.lblScaleLow.NumericsOnly = true;
             this.lblScaleLow.Size = new System.Drawing.Size(60, 18);
             this.lblScaleLow.TabIndex = 29;
-            this.lblScaleLow.UseElipsis = false;
+            this.lblScaleLow.UseEllipsis = false;
             // 
             // lblScaleHigh
             // 
@@ -539,7 +539,7 @@ namespace SMSRTUConfig
             this.lblScaleHigh.NumericsOnly = true;
             this.lblScaleHigh.Size = new System.Drawing.Size(60, 18);
             this.lblScaleHigh.TabIndex = 31;
-            this.lblScaleHigh.UseElipsis = false;
+            this.lblScaleHigh.UseEllipsis = false;
             // 
             // lblIsScaling
             // 

@@ -566,7 +566,7 @@ namespace SMSRTUConfig
             this.lblPointName.NumericsOnly = false;
             this.lblPointName.Size = new System.Drawing.Size(246, 18);
             this.lblPointName.TabIndex = 2;
-            this.lblPointName.UseElipsis = false;
+            this.lblPointName.UseEllipsis = false;
             // 
             // label1
             // 

@@ -707,7 +707,7 @@ namespace SMSRTUConfig
             this.lblPointName.NumericsOnly = false;
             this.lblPointName.Size = new System.Drawing.Size(246, 18);
             this.lblPointName.TabIndex = 24;
-            this.lblPointName.UseElipsis = false;
+            this.lblPointName.UseEllipsis = false;
             this.lblPointName.EditLabelValidated += new SMSRTUConfig.HelperModules.EditLabelValidatedDelegate(this.lblPointName_EditLabelValidated);
             // 
             // lblPCTrigger
@@ -718,7 +718,7 @@ namespace SMSRTUConfig
             this.lblPCTrigger.NumericsOnly = true;
             this.lblPCTrigger.Size = new System.Drawing.Size(100, 18);
             this.lblPCTrigger.TabIndex = 25;
-            this.lblPCTrigger.UseElipsis = false;
+            this.lblPCTrigger.UseEllipsis = false;
             this.lblPCTrigger.EditLabelValidating += new SMSRTUConfig.HelperModules.EditLabelValidatingDelegate(this.lblPCTrigger_EditLabelValidating);
             this.lblPCTrigger.EditLabelValidated += new SMSRTUConfig.HelperModules.EditLabelValidatedDelegate(this.lblPCTrigger_EditLabelValidated);
             // 

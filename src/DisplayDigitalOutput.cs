@@ -408,7 +408,7 @@ namespace SMSRTUConfig
             this.lblPointName.NumericsOnly = false;
             this.lblPointName.Size = new System.Drawing.Size(246, 18);
             this.lblPointName.TabIndex = 373;
-            this.lblPointName.UseElipsis = false;
+            this.lblPointName.UseEllipsis = false;
             // 
             // lblSendSMSConf
             // 

@@ -359,7 +359,7 @@ namespace SMSRTUConfig
             this.lblRTUName.NumericsOnly = false;
             this.lblRTUName.Size = new System.Drawing.Size(246, 18);
             this.lblRTUName.TabIndex = 2;
-            this.lblRTUName.UseElipsis = false;
+            this.lblRTUName.UseEllipsis = false;
             // 
             // label2
             // 
@@ -486,7 +486,7 @@ namespace SMSRTUConfig
             this.lblSMSC.NumericsOnly = true;
             this.lblSMSC.Size = new System.Drawing.Size(200, 18);
             this.lblSMSC.TabIndex = 14;
-            this.lblSMSC.UseElipsis = false;
+            this.lblSMSC.UseEllipsis = false;
             // 
             // lblBalanceHeading
             // 
@@ -518,7 +518,7 @@ namespace SMSRTUConfig
             this.lblBalanceMessage.NumericsOnly = false;
             this.lblBalanceMessage.Size = new System.Drawing.Size(200, 18);
             this.lblBalanceMessage.TabIndex = 17;
-            this.lblBalanceMessage.UseElipsis = false;
+            this.lblBalanceMessage.UseEllipsis = false;
             // 
             // label8
             // 
@@ -539,7 +539,7 @@ namespace SMSRTUConfig
             this.lblBalanceNumber.NumericsOnly = true;
             this.lblBalanceNumber.Size = new System.Drawing.Size(200, 18);
             this.lblBalanceNumber.TabIndex = 19;
-            this.lblBalanceNumber.UseElipsis = false;
+            this.lblBalanceNumber.UseEllipsis = false;
             // 
             // lblFileHeading
             // 

@@ -153,7 +153,7 @@ namespace SMSRTUConfig.HelperModules
 
 		[Category( "Behaviour" )]
 		[Description( "Specifies if the label should terminate ... if the text is too long" )]
-		public bool UseElipsis
+		public bool UseEllipsis
 		{
 			get
 			{
