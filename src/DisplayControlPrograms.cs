@@ -278,12 +278,12 @@ namespace SMSRTUConfig
             ProgramChanged();
         }
 
-        private void Gate_AndOrBoxClick(BoxAndOr bao)
+        private void Gate_AndOrBoxClick(BoxAndOr box)
         {
             // A click on the spare gate places it; on a placed gate the box has already flipped AND/OR.
-            if (bao.Ghost)
+            if (box.Ghost)
             {
-                bao.GateType = Level1Gate.GATEVALUE.AND;
+                box.GateType = Level1Gate.GATEVALUE.AND;
             }
             ProgramChanged();
         }
