@@ -514,13 +514,13 @@ namespace SMSRTUConfig.ControlProgram
             }
             // User id 255 marks an outcome that has not been set and yields empty text, so the box
             // shows the prompt.
-            if (_savedResult[0]._userId == 255)
+            if (_savedResult[0].userId == 255)
             {
                 // Means no outcome specified
                 return string.Empty;
             }
             // User id 10 is handled apart from address-book users and shows as a local I/O change.
-            if (_savedResult[0]._userId == Constants.LocalRTUId)
+            if (_savedResult[0].userId == Constants.LocalRTUId)
             {
                 return "Alter Local I/O";
             }

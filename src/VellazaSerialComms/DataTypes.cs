@@ -8,7 +8,7 @@ namespace VellazaSerialComms
 		/// <summary>Seconds to wait before this step; 65535 means no step.</summary>
 		public ushort timeDelayS = 65535;
 		/// <summary>Address book entry notified; 255 is nobody and 10 (Constants.LocalRTUId) this device.</summary>
-		public byte _userId = 255;
+		private byte _userId = 255;
 		/// <summary>Action on a device's output, 1-based; 0 is none.</summary>
 		public byte RTUAction;
 		public byte RTUDigitalOutputId;
