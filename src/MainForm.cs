@@ -544,7 +544,7 @@ namespace SMSRTUConfig
                         if (ModuleIsOnline())
                         {
                             // The users panel timer is paused while the prompt and the load run,
-                            // and restored on line 539 whatever the user chooses.
+                            // and restored below whatever the user chooses.
                             mDisplayUsers.TimerOff();
                             if (WindowState == FormWindowState.Minimized) WindowState = FormWindowState.Normal;
                             // The balloon is a child control of this form and would otherwise sit
@@ -1395,7 +1395,7 @@ namespace SMSRTUConfig
         private void tiFirmwareUpgrade_Click(object sender, System.EventArgs e)
         {
             // Flashing erases the configuration on the device, so the user is asked to confirm
-            // first. The system-menu entry on line 681 goes straight to FirmwareUpdate without
+            // first. The system-menu entry (IDM_REPROGRAM) goes straight to FirmwareUpdate without
             // this prompt.
             if (System.Windows.Forms.MessageBox.Show("Upgrading firmware will erase configuration.\nIt is recommended to save configuration before upgrading.\nIf you already have a save copy of your configuration, click OK \notherwise click CANCEL then save your configuration first.", "CONFIRMATION", System.Windows.Forms.MessageBoxButtons.OKCancel, System.Windows.Forms.MessageBoxIcon.Question) == System.Windows.Forms.DialogResult.OK)
             {
