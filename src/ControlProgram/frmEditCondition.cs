@@ -450,7 +450,7 @@ namespace SMSRTUConfig.ControlProgram
                     break;
                 case CPCondition.CONDITIONTYPE.IFAT:
                     // point 7 is the "specified time" entry
-                    if (cp.PointNumber == 7)
+                    if (cp.AtTime == CPCondition.CONDITIONTIME.SPECIFIEDTIME)
                     {
                         // DITrigger indexes _atDaysList directly, so a value at or above the list
                         // length throws here rather than producing text.
