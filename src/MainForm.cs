@@ -2208,14 +2208,12 @@ namespace SMSRTUConfig
 		#endregion
 
 		/// <summary>
-		/// This reads the current user's hive on the local machine (the machine name is empty).
-		/// CreateSubKey opens the key, creating it if needed. A missing value returns an empty
-		/// string.
+		/// Reads the current user's hive. CreateSubKey opens the key, creating it if needed. A
+		/// missing value returns an empty string.
 		/// </summary>
 		public string ReadRegistry(string sKey)
 		{
-			RegistryKey HKeyCurrentUser = Registry.CurrentUser;
-			RegistryKey CompanyKey = HKeyCurrentUser.CreateSubKey(@"Software\VellaZa\SMSRTU");
+			RegistryKey CompanyKey = Registry.CurrentUser.CreateSubKey(@"Software\VellaZa\SMSRTU");
 			object TheValue = CompanyKey.GetValue(sKey);
 			CompanyKey.Close();
 			if (TheValue != null) return TheValue.ToString();
@@ -2228,8 +2226,7 @@ namespace SMSRTUConfig
 		/// </summary>
 		public int ReadRegistryInt(string sKey)
 		{
-			RegistryKey HKeyCurrentUser = Registry.CurrentUser;
-			RegistryKey CompanyKey = HKeyCurrentUser.CreateSubKey(@"Software\VellaZa\SMSRTU");
+			RegistryKey CompanyKey = Registry.CurrentUser.CreateSubKey(@"Software\VellaZa\SMSRTU");
 			object TheValue = CompanyKey.GetValue(sKey);
 			CompanyKey.Close();
 			if (TheValue != null)
@@ -2246,8 +2243,7 @@ namespace SMSRTUConfig
 		/// </summary>
 		public void WriteRegistry(string sKey, string sValue)
 		{
-			RegistryKey HKeyCurrentUser = Registry.CurrentUser;
-			RegistryKey CompanyKey = HKeyCurrentUser.CreateSubKey(@"Software\VellaZa\SMSRTU");
+			RegistryKey CompanyKey = Registry.CurrentUser.CreateSubKey(@"Software\VellaZa\SMSRTU");
 			CompanyKey.SetValue(sKey, sValue);
 			CompanyKey.Close();
 		}
