@@ -95,7 +95,7 @@ namespace SMSRTUConfig
 		PacketHandler mPacketHandler;
         private HelperModules.frmPleaseWait _frmPleaseWait;
 		private bool _logDiagnostics = false;
-		private double _firmwareVer = 00;
+		private double _firmwareVer = 0;
         private HelperModules.FlashMagicHandler _fmHandler;
 
 		public enum LabelEdit
